@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ZRFlameGun : ZRModule
+{		
+	public override void Use(ZRCommonSettings target)
+	{
+		
+	}
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ZRMachineGun : ZRModule
+{
+	public int hitsCount = 1;
+			
+	public float muzzlesSize = 2.5f;
+	public float hitsSize = 0.75f;
+	
+	public override void Use(ZRCommonSettings target)
+	{
+		List<Transform> shootpts = new List<Transform>();
+		
+		if(pointCurrent >= 0)
+		{
+			shootpts.Add(points[pointCurrent]);
+		}
+		else
+		{
+			shootpts.AddRange(points);
+		}
+		
+		Use(shootpts, target);
+	}
+	
+	void Use(List<Transform> points, ZRCommonSettings target)
+	{
+		for(int i = 0; i < points.Count; i++)
+		{
+			Use(points[i], target);
+		}
+	}
+	
+	void Use(Transform point, ZRCommonSettings target)
+	{
+		GameObject muzzle = ZREffects.Play(useEffect, -1, point.position, point.rotation, muzzlesSize);
+		muzzle.transform.parent = point.transform;
+		
+		Hit(point, target);
+	}
+	
+	void Hits(Transform point, ZRCommonSettings target)
+	{
+		RaycastHit[] hits = Physics.RaycastAll(point.position, point.forward, 100f);
+		
+		RaycastHit hit;
+		int hn = 0;
+		
+		for(int i = 0; i < hits.Length; i++)
+		{
+			hit = hits[i];
+			
+			if(CheckHit(hit))
+			{				
+				hn++;				
+			}
+			
+			ZREffects.Play(hitEffect, -1, hit.point - point.forward * 1, point.rotation, hitsSize);
+			ZRSounds.Play(hitSound, hit.point);
+			
+			if(hn >= hitsCount)
+			{
+				break;
+			}
+		}		
+	}
+	
+	void Hit(Transform point, ZRCommonSettings target)
+	{
+		RaycastHit hit;
+		if(Physics.Raycast(point.position, point.forward, out hit, 100f))
+		{
+			CheckHit(hit);
+			
+			ZREffects.Play(hitEffect, -1, hit.point - point.forward * 1, point.rotation, hitsSize);
+			ZRSounds.Play(hitSound, hit.point);
+		}
+	}
+	
+	private bool CheckHit(RaycastHit hit)
+	{
+		ZRCommonSettings ct = hit.collider.GetComponent<ZRCommonSettings>();
+		
+		if(ct == null) return false;
+		
+		if(ct.team != -1)
+		{
+			if(ct.team == owner.team)
+			{
+				return false;
+			}			
+		}
+		else if(ct == owner.commonSettings)
+		{
+			return false;
+		}		
+		float kritK = 1.0f;
+		if(settings.Contains(ZRSetting.CriticalStrike))
+		{
+			if(UnityEngine.Random.Range(0.0f, 1.0f) < (float)settings[ZRSetting.CriticalStrike])
+			{
+				kritK = UnityEngine.Random.Range(2, 3);
+			}
+		}
+			
+		int val = -(int)(settings[ZRSetting.Damage].RandomValue() * koefs[ZRSetting.Damage].current * kritK);
+		ct.Change(ZRSetting.HP, val, damageType, owner, buffId);
+		
+		return true;
+	}
+	
+	void OnDrawGizmosSelected()
+	{
+		if(points.Length > 0)
+		{
+			Gizmos.DrawSphere(points[pointCurrent].transform.position, 0.25f);
+			Debug.DrawRay(points[pointCurrent].transform.position, points[pointCurrent].transform.forward, Color.yellow);
+		}
+	}
+}

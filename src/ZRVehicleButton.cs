@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ZRVehicleButton : MonoBehaviour
+{
+	void Start ()
+	{
+	}	 
+
+	void Update ()
+	{	
+	}
+}
