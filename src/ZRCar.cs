@@ -52,7 +52,7 @@ public class ZRCar : ZRVehicle
         accel = 0f;
         steer = 0f;
         Vector3 vis = new Vector3(axis.x, 0f, axis.y);
-        if (controlMode == ZRRCControllMode.Fast)
+        if (controlMode == ZRControlMode.Rough)
         {
             accel = Mathf.Clamp(axis.y, -1f, 1f);
             steer = Mathf.Clamp(axis.x, -1f, 1f);

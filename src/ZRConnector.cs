@@ -40,6 +40,7 @@ public class ZRConnector : Photon.MonoBehaviour
     {
 		// Persists across level loads so OnLevelWasLoaded can spawn the vehicle.
 		DontDestroyOnLoad(this);
+		ZRGameController.OnVehicleDestroyedEvent += OnVehicleDestroyedReaction;
 
 		ConnectToPhoton();
     }
@@ -257,6 +258,7 @@ public class ZRConnector : Photon.MonoBehaviour
 
 	void OnDestroy()
 	{
+		ZRGameController.OnVehicleDestroyedEvent -= OnVehicleDestroyedReaction;
 	}
 	
 	public static void OnActionReaction(int photonViewId, ZRAction action, ZRActionMode mode)

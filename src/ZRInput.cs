@@ -65,6 +65,7 @@ public class ZRInput : MonoBehaviour
 	void Update()
 	{
 		Axis();
+		Actions();
 	}
 
 	private void Axis()

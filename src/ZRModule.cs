@@ -284,7 +284,7 @@ public abstract class ZRModule : ZRPickItem
 		}
 		
 		// Ammo is checked before mode and action, so an empty cage rejects every event early.
-		if(mode != ZRActionMode.Start) return;
+		if(mode != ZRActionMode.Down) return;
 		if(this.action != action) return;
 
 		if(rate > 0) return;

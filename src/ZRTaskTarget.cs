@@ -12,7 +12,7 @@ public class ZRTaskTarget : MonoBehaviour
     [Header("Введите Id задачи")]
     public int taskId = -1;
     [Header("Либо тип задачи и вероятность выпадения")]
-    public ZRTaskAction action;
+    public ZRTaskActionType action;
 
     private ZRVehicle current;
     private ZRTask task = null;

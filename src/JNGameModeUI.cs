@@ -1,0 +1,5 @@
+public enum JNGameModeUI
+{
+	None,
+	Battle
+}

@@ -1,0 +1,5 @@
+public enum ZRAccountType
+{
+	Base,
+	VIP
+}

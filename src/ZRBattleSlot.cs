@@ -1,0 +1,7 @@
+public enum ZRBattleSlot
+{
+	Default,
+	Main,
+	Additional,
+	Unique
+}

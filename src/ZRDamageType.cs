@@ -1,0 +1,7 @@
+public enum ZRDamageType
+{
+	None,
+	Explosion,
+	Fire,
+	Ram
+}

@@ -1,0 +1,6 @@
+public enum ZRPurchaseType
+{
+	Money,
+	Premium,
+	Vehicle
+}

@@ -1,0 +1,5 @@
+public enum ZRToggleType
+{
+	Weapon,
+	Ability
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// One upgrade slot of a vehicle; upgId -1 is empty. Stored per vehicle and slot index.
+/// </summary>
+[System.Serializable]
+public class ZRUpgradeSlot
+{
+	public int index;
+	public int upgId = -1;
+	private int vehicleId = -1;
+
+	public ZRUpgradeSlot() {}
+
+	public ZRUpgradeSlot(int index)
+	{
+		this.index = index;
+	}
+
+	public void Init(int vehicleId)
+	{
+		this.vehicleId = vehicleId;
+		upgId = PlayerPrefs.GetInt(key, -1);
+	}
+
+	/// <summary>
+	/// A slot added after the vehicle's Init belongs to the vehicle shown in the hangar.
+	/// </summary>
+	public void SetUpgrade(int id)
+	{
+		if (vehicleId < 0 && ZRStaff.instance != null && ZRStaff.GetCurrentVehicle() != null)
+		{
+			vehicleId = ZRStaff.GetCurrentVehicle().id;
+		}
+		upgId = id;
+		PlayerPrefs.SetInt(key, upgId);
+	}
+
+	string key
+	{
+		get { return "Vehicle(" + vehicleId + ")_Slot(" + index + ")"; }
+	}
+}
