@@ -23,15 +23,8 @@ public class ZRUpgradeSlot
 		upgId = PlayerPrefs.GetInt(key, -1);
 	}
 
-	/// <summary>
-	/// A slot added after the vehicle's Init belongs to the vehicle shown in the hangar.
-	/// </summary>
 	public void SetUpgrade(int id)
 	{
-		if (vehicleId < 0 && ZRStaff.instance != null && ZRStaff.GetCurrentVehicle() != null)
-		{
-			vehicleId = ZRStaff.GetCurrentVehicle().id;
-		}
 		upgId = id;
 		PlayerPrefs.SetInt(key, upgId);
 	}

@@ -59,6 +59,7 @@ public class ZRVehicleStaff : ZRItemStaff
 	{
 		slotsCount++;
 		slots.Add(new ZRUpgradeSlot(slotsCount - 1));
+		slots[slotsCount - 1].Init(id);
 		PlayerPrefs.SetInt("Vehicle(" + id + ")_Slots", slotsCount);			
 	}
 	

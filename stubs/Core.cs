@@ -35,7 +35,6 @@ namespace UnityEngine
 
         // Destroy takes effect at the end of the frame (after t seconds of game time when given).
         public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) EngineHost.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineHost.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -347,7 +346,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) { if (value) EngineHost.On(mb); else EngineHost.Off(mb); }
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

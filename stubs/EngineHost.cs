@@ -29,11 +29,9 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in objects)
-            {
-                go.destroyed = true;
-                foreach (var c in go.comps) c.destroyed = true;
-            }
+            // As when the application quits: every object goes, with OnDisable and OnDestroy.
+            foreach (var go in objects.ToArray())
+                if (!go.destroyed && go.transform.parentT == null) Kill(go);
             foreach (var c in routines) c.done = true;
             objects.Clear(); behaviours.Clear(); pendingStart.Clear(); routines.Clear(); pendingDestroy.Clear();
             scenes.Clear(); resources.Clear(); queued.Clear(); Errors.Clear();
@@ -67,7 +65,6 @@ namespace UnityEngine
         public static void ButtonUp(string name) { Input.ups.Add(name); }
         public static void KeyUp(KeyCode key) { Input.keysUp.Add(key); }
         public static void SetMouse(Vector3 pos, bool held) { Input.mouse = pos; Input.mouseHeld = held; }
-        public static void SetTouchCount(int n) { Input.touches = n; }
 
         public static void Run(float seconds)
         {

@@ -170,12 +170,6 @@ public struct Quaternion
         if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
         return Norm(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
     }
-
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-        var d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-        return d > 0.999999f ? 0 : (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
-    }
 }
 
 public static class Mathf
@@ -198,8 +192,6 @@ public static class Mathf
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 }
@@ -213,8 +205,6 @@ public struct Color
     public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
     public static Color cyan => new Color(0, 1, 1);
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
-    public static Color clear => new Color(0, 0, 0, 0);
     public static Color Lerp(Color x, Color y, float t)
     {
         t = Mathf.Clamp01(t);
@@ -252,11 +242,6 @@ public struct Bounds
         Vector3 lo = min, hi = max;
         return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
     }
-    public bool Intersects(Bounds o)
-    {
-        Vector3 a = min, b = max, c = o.min, d = o.max;
-        return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-    }
 }
 
 public struct Ray
@@ -265,7 +250,6 @@ public struct Ray
     public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
     public Vector3 origin { get; set; }
     public Vector3 direction { get => dir; set => dir = value.normalized; }
-    public Vector3 GetPoint(float distance) => origin + dir * distance;
 }
 
 public static class Random

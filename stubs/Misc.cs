@@ -156,7 +156,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message, Object context = null) { Console.Out.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Out.WriteLine(message); }
         public static void LogError(object message) { Console.Out.WriteLine(message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }

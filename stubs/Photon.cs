@@ -122,7 +122,6 @@ public static class PhotonNetwork
     public static bool insideLobby { get; private set; }
     public static bool inRoom { get { return room != null; } }
     public static bool isMasterClient { get { return inRoom; } }
-    public static string playerName { get { return player.name; } set { player.name = value; } }
     public static PhotonPlayer[] playerList { get { return inRoom ? new[] { player } : new PhotonPlayer[0]; } }
 
     static bool connecting;

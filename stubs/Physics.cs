@@ -107,7 +107,6 @@ namespace UnityEngine
         public Vector3 angularVelocity { get; set; }
         public float mass { get => m; set => m = value; }
         public float drag { get => drg; set => drg = value; }
-        public float angularDrag { get => adrg; set => adrg = value; }
         public bool isKinematic { get => kin; set => kin = value; }
         public Vector3 centerOfMass { get => com; set => com = value; }
 

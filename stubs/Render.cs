@@ -60,10 +60,8 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public int positionCount => points.Length;
         public void SetVertexCount(int count) => Array.Resize(ref points, Math.Max(0, count));
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
@@ -80,7 +78,6 @@ namespace UnityEngine
             foreach (var kv in source.offsets) offsets[kv.Key] = kv.Value;
         }
         public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
-        public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var v) ? v : new Vector2(0, 0);
     }
 
     // Stand-in for Mesh: vertices read and written as copies.
@@ -142,7 +139,6 @@ namespace UnityEngine
             var s = this[animation];
             s.enabled = true; s.weight = targetWeight;
         }
-        public bool IsPlaying(string name) => states.TryGetValue(name, out var s) && s.enabled;
     }
 
     // Stand-in for AnimationState.
@@ -165,7 +161,6 @@ namespace UnityEngine
         public AudioClip clip { get => c; set => c = value; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = c != null; if (c != null) Played.Add(c); }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) Played.Add(clip); }
         public void Stop() => isPlaying = false;
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { if (clip != null) Played.Add(clip); }
     }
