@@ -20,7 +20,7 @@ public static class Program
 			if (line.Length == 0 || line.StartsWith("#")) continue;
 			Console.WriteLine("> " + line);
 			if (line == "quit") break;
-			if (!Command(line)) Console.WriteLine("? commands: click NAME, type NAME TEXT, key KEY, press BUTTON, axes X Y, joy X Y, joy end, drag FROM TO, tap, wait SECONDS, select NAME, look, quit");
+			if (!Command(line)) Console.WriteLine("? commands (NAME or PARENT/NAME): click NAME, type NAME TEXT, key KEY, press BUTTON, axes X Y, joy X Y, joy end, drag FROM TO, tap, wait SECONDS, select NAME, look, quit");
 			EngineHost.Frame();
 		}
 		return EngineHost.Errors.Count == 0 ? 0 : 1;
@@ -67,7 +67,7 @@ public static class Program
 				return true;
 			case "select":
 				// The editor sends this to the object selected in its scene view.
-				GameObject selected = GameObject.Find(Rest(w));
+				GameObject selected = Find(Rest(w));
 				if (selected == null) return Missing(Rest(w));
 				selected.SendMessage("OnDrawGizmosSelected");
 				return true;
@@ -88,6 +88,17 @@ public static class Program
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
+	// An active object by name, or by its parent's name and its own: "Parent/Name".
+	public static GameObject Find(string path)
+	{
+		int slash = path.LastIndexOf('/');
+		if (slash < 0) return GameObject.Find(path);
+		string parent = path.Substring(0, slash), name = path.Substring(slash + 1);
+		foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			if (t.name == name && t.parent != null && t.parent.name == parent) return t.gameObject;
+		return null;
+	}
+
 	static bool Missing(string name)
 	{
 		Console.WriteLine("no active object named " + name);
@@ -97,7 +108,7 @@ public static class Program
 	// A click on a button runs its wired calls; on a toggle it flips it (a toggle in a group stays on).
 	static bool Click(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Find(name);
 		if (go == null) return Missing(name);
 		Button button = go.GetComponent<Button>();
 		Toggle toggle = go.GetComponent<Toggle>();
@@ -109,7 +120,7 @@ public static class Program
 
 	static bool Type(string name, string text)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Find(name);
 		InputField field = go == null ? null : go.GetComponent<InputField>();
 		if (field == null) return Missing(name);
 		field.text = text;
@@ -119,8 +130,8 @@ public static class Program
 
 	static bool Drag(string from, string to)
 	{
-		GameObject a = GameObject.Find(from);
-		GameObject b = GameObject.Find(to);
+		GameObject a = Find(from);
+		GameObject b = Find(to);
 		if (a == null) return Missing(from);
 		if (b == null) return Missing(to);
 		var data = new PointerEventData();

@@ -45,7 +45,8 @@ namespace UnityEngine
         }
 
         public static void AddScene(int index, Action build) { scenes[index] = build; }
-        public static void LoadScene(int index) { Load(index); }
+        // The host's first load: as in the engine, the first scene gets no OnLevelWasLoaded.
+        public static void LoadScene(int index) { Load(index, false); }
 
         // An asset: outside the scene, never found, updated or awoken; its children are assets too.
         public static GameObject Prefab(string name)
@@ -323,7 +324,7 @@ namespace UnityEngine
 
         // Every scene root not kept by DontDestroyOnLoad goes, scene n is built (Awake and OnEnable held
         // until the builder is done, as when the engine loads a scene), then OnLevelWasLoaded(n).
-        static void Load(int n)
+        static void Load(int n, bool message = true)
         {
             Action build;
             if (!scenes.TryGetValue(n, out build))
@@ -338,8 +339,9 @@ namespace UnityEngine
             try { build(); }
             finally { hold--; }
             foreach (var go in objects.ToArray()) if (go.transform.parentT == null) Sync(go);
-            foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.go.live) Send(mb, "OnLevelWasLoaded", n);
+            if (message)
+                foreach (var mb in behaviours.ToArray())
+                    if (!mb.destroyed && mb.go.live) Send(mb, "OnLevelWasLoaded", n);
         }
     }
 }
