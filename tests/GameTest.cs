@@ -42,6 +42,22 @@ public abstract class GameTest : IDisposable
 		return Get<Text>(name).text;
 	}
 
+	// From the hangar to a battle on the quest of that map point, the story screen tapped away.
+	protected static void StartBattle(string point = "PointMain")
+	{
+		Do("click BtnToBattle");
+		Do("click BtnQuests");
+		Do("click " + point);
+		Do("click BtnGo");
+		Do("tap");
+		EngineHost.Run(0.5f);
+	}
+
+	protected static ZRVehicle Player()
+	{
+		return ZRGameController.GetController();
+	}
+
 	protected static bool Active(string name)
 	{
 		return GameObject.Find(name) != null;
