@@ -1,0 +1,237 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class QuestsStoreResultsTests : GameTest
+{
+	// The clock the map's timers and the VIP account store their starts in.
+	static int Now()
+	{
+		DateTime d = DateTime.UtcNow;
+		return d.Second + d.Minute * 60 + d.Hour * 3600 + d.Day * 86400;
+	}
+
+	static void Restart()
+	{
+		EngineHost.LoadScene(0);
+		EngineHost.Frame();
+	}
+
+	static void OpenMap()
+	{
+		Do("click BtnToBattle");
+		Do("click BtnQuests");
+	}
+
+	[Fact]
+	public void TheMapShowsActsOfBoughtVehiclesAndTheSelectedQuest()
+	{
+		PlayerPrefs.SetInt("Expa", 500);
+		PlayerPrefs.SetInt("Money", 3000);
+		Do("click BtnNext");
+		Do("click BtnBuy");
+		Do("click BtnBuy");
+		OpenMap();
+		Assert.True(Get<Toggle>("Act2").isOn);
+		Do("click PointMain");
+		Assert.Equal("Reach the points", Text("HintTitle"));
+		Assert.Equal("Drive to both marked points.", Text("HintDescription"));
+		Assert.Equal("qstReach", Get<Image>("HintIcon").sprite.name);
+		Assert.Equal("100 200 - Easy", Text("HintExpa") + " " + Text("HintMoney") + " " + Text("HintKeys") + " " + Text("HintComplexity"));
+		Assert.True(Get<Toggle>("HintCompleted1").isOn);
+		Do("click PointEvent1");
+		Assert.Equal("Hunt +", Text("HintTitle") + " " + Text("HintKeys"));
+
+		Do("click BtnDeselect");
+		Assert.False(Active("Hint"));
+		Assert.False(Get<Toggle>("PointEvent1").isOn);
+		Do("click Act1");
+		Assert.Equal("Raider", Text("VehicleTitle"));
+	}
+
+	[Fact]
+	public void EventsRenewRestoreAndCountDownAndKeysAccrue()
+	{
+		OpenMap();
+		Assert.Equal("Hunt Hunt Hunt", Text("PointEvent1Title") + " " + Text("PointEvent2Title") + " " + Text("PointEvent3Title"));
+		Assert.InRange(PlayerPrefs.GetInt("DateEvent"), Now() - 2, Now());
+
+		PlayerPrefs.SetInt("TaskPoint(1)_(1)", 3);
+		PlayerPrefs.SetInt("DateEvent", Now() - 10);
+		PlayerPrefs.SetInt("DateKeys", Now() - 250);
+		PlayerPrefs.SetInt("Keys", 0);
+		Restart();
+		OpenMap();
+		Assert.Equal("Damage Hunt", Text("PointEvent1Title") + " " + Text("PointEvent2Title"));
+		Assert.StartsWith("00:00:", Text("EventsTimer"));
+		Assert.InRange(int.Parse(Text("EventsTimer").Substring(6)), 17, 20);
+		Assert.Equal("2", Text("Keys"));
+	}
+
+	[Fact]
+	public void OpeningAWindowClosesTheOneBeforeAndEscapeClosesTheLast()
+	{
+		Assert.True(Active("WindowLogin"));
+		Do("click BtnToBattle");
+		Assert.True(Active("WindowGameModes"));
+		Assert.False(Active("WindowLogin"));
+		Do("click BtnQuests");
+		Assert.True(Active("WindowMap"));
+		Assert.False(Active("WindowGameModes"));
+		Do("key Escape");
+		Assert.False(Active("WindowMap"));
+	}
+
+	[Fact]
+	public void ToBattleBeginsTheQuestStoresTheModeAndLoadsItsMap()
+	{
+		OpenMap();
+		Do("click PointMain");
+		Do("click BtnGo");
+		EngineHost.Frame();
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(2, PlayerPrefs.GetInt("Mode"));
+		Assert.Equal(ZRTaskStatus.InProgress, ZRStaff.GetTask().status);
+		Assert.Equal("Reach the points", Text("StoryTitle"));
+	}
+
+	[Fact]
+	public void ATournamentGoesThroughTheConnectorInMode3()
+	{
+		OpenMap();
+		Do("click PointTournament");
+		Do("click BtnGo");
+		Assert.Equal(3, PlayerPrefs.GetInt("Mode"));
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal("Tournament", Text("StoryTitle"));
+		EngineHost.Run(1);
+		Assert.NotNull(ZRConnector.instance);
+		Assert.Equal(1, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void AQuestPaidWithKeysIsRefusedWithoutKeysAndANegativeCostGivesKeys()
+	{
+		var quests = ZRStaff.instance.questsById;
+		quests[3].Begin();
+		Assert.Equal(ZRTaskStatus.None, quests[3].status);
+		Assert.Equal("1", Text("NeedValue"));
+		Assert.Equal("0", Text("Keys"));
+
+		quests[4].Begin();
+		Assert.Equal("2", Text("Keys"));
+		quests[3].Begin();
+		Assert.Equal(ZRTaskStatus.InProgress, quests[3].status);
+		Assert.Equal("1", Text("Keys"));
+	}
+
+	[Fact]
+	public void TheStoreListsItemsLeavesABuyUnpaidAndCreditsACompletedPurchase()
+	{
+		Do("click BtnStore");
+		var items = Get<ZRWindowStore>("WindowStore").itemsStore;
+		Assert.Equal(2, items.Count);
+		ZRStoreItem vip = items[1];
+		Assert.Equal("VIP for 3 days 2.99 USD 1", vip.title.text + " " + vip.price.text + " " + vip.currency.text + " " + vip.money.text);
+		Assert.Equal("VIP for 3 days", vip.icon.sprite.name);
+
+		Do("click BtnStoreBuy");
+		Assert.Equal("0", Text("Money"));
+		Unibiller.CompletePurchase(new PurchasableItem { Id = "com.company.game.unknown" });
+		Assert.Equal("0", Text("Money"));
+		Unibiller.CompletePurchase(Unibiller.AllPurchasableItems[0]);
+		Assert.Equal("10000", Text("Money"));
+		Unibiller.CompletePurchase(Unibiller.AllPurchasableItems[1]);
+		Assert.Equal("VIP: 3d", Text("AccountInfo"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Account"));
+	}
+
+	[Fact]
+	public void AVipAccountCountsDownAndReturnsToBaseWhenRunOut()
+	{
+		PlayerPrefs.SetInt("Account", 1);
+		PlayerPrefs.SetInt("AccountDate", Now() - 2 * 86400 - 3600 + 30);
+		Restart();
+		Assert.Equal("VIP: 23h0m", Text("AccountInfo"));
+
+		PlayerPrefs.SetInt("AccountDate", Now() - 3 * 86400 - 1);
+		Restart();
+		Assert.Equal("Base account", Text("AccountInfo"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Account"));
+	}
+
+	[Fact]
+	public void BattleResultsShowTheAwardLessTransportAndClosingCreditsIt()
+	{
+		StartBattle();
+		EngineHost.Run(95);
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal("0 0 0 0", Text("ResDamage") + " " + Text("ResFrags") + " " + Text("ResDestroy") + " " + Text("ResDeaths"));
+		Assert.Equal("50 80", Text("ResExpa") + " " + Text("ResMoney"));
+		Assert.Equal("Failed", Text("ResQuestResult"));
+		Assert.Equal("75 120", Text("PremiumExpa") + " " + Text("PremiumMoney"));
+
+		Do("click BtnResultOk");
+		Assert.False(Active("WindowResult"));
+		Assert.Equal("80 50 1", Text("Money") + " " + Text("Expa") + " " + Text("Battles"));
+		Assert.True(Get<Toggle>("Weapon0Lv1").isOn);
+	}
+
+	[Fact]
+	public void ACompletedQuestsRewardAndTheVipMultipliersJoinTheAward()
+	{
+		PlayerPrefs.SetInt("Account", 1);
+		PlayerPrefs.SetInt("AccountDate", Now());
+		Restart();
+		StartBattle("PointSurvival");
+		EngineHost.Run(65);
+		Assert.Equal("Done", Text("ResQuestResult"));
+		int money = 330 + 100 * int.Parse(Text("ResFrags"));
+		Assert.Equal(money + " " + money * 3 / 2, Text("ResMoney") + " " + Text("PremiumMoney"));
+		string vipExpa = ((int)(int.Parse(Text("ResExpa")) * 1.5f)).ToString();
+		Assert.Equal(vipExpa, Text("PremiumExpa"));
+		Assert.True(Active("Blocker"));
+		Assert.False(Active("PremiumBlocker"));
+		Do("click BtnResultOk");
+		Assert.Equal(money * 3 / 2 + " " + vipExpa, Text("Money") + " " + Text("Expa"));
+
+		var s = new ZRStatisticSystem { expa = 50, money = 100 };
+		s.AdditionParameter(ZRStatisticParam.Frags, 2);
+		s.AdditionParameter(ZRStatisticParam.Damage, 100);
+		s.CalculateAward(1, 1, 20, ZRTaskType.Tournament);
+		Assert.Equal(80, s.expa);
+		Assert.Equal(480, s.money);
+	}
+
+	[Fact]
+	public void TextsFollowTheSystemLanguageEnglishByDefault()
+	{
+		Assert.Equal("Money", Text("MoneyCaption"));
+		CultureInfo culture = CultureInfo.CurrentUICulture;
+		try
+		{
+			CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
+			Restart();
+			Assert.Equal("Деньги", Text("MoneyCaption"));
+			Assert.Equal("Базовый аккаунт", Text("AccountInfo"));
+		}
+		finally
+		{
+			CultureInfo.CurrentUICulture = culture;
+		}
+	}
+
+	[Fact]
+	public void TheRankFollowsTheBattles()
+	{
+		PlayerPrefs.SetInt("Battles", 10);
+		ZRPlayer.ChangeValue(ZRUserParam.Battles, 0);
+		Assert.Equal("Rookie", Text("Rank"));
+		ZRPlayer.ChangeValue(ZRUserParam.Battles, 1);
+		Assert.Equal("Soldier", Text("Rank"));
+		ZRPlayer.ChangeValue(ZRUserParam.Battles, 5000);
+		Assert.Equal("Veteran", Text("Rank"));
+	}
+}
