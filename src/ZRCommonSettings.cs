@@ -232,7 +232,7 @@ public class ZRCommonSettings : MonoBehaviour
         if (currentSettings[ZRSetting.HP].current <= 0)
         {
             currentSettings[ZRSetting.HP].Reset();
-            Death(performer);
+            Death(performer, damageType);
         }
     }
 

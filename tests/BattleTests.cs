@@ -1,0 +1,348 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BattleTests : GameTest
+{
+	static ZRVehicle Bot(float x, float z)
+	{
+		return ((GameObject)Object.Instantiate(Resources.Load("EnemiesSingle/Bot01"), new Vector3(x, 0, z), Quaternion.identity)).GetComponent<ZRVehicle>();
+	}
+
+	static float HP(ZRVehicle v)
+	{
+		return v.settings[ZRSetting.HP].current;
+	}
+
+	static int Muzzles(Transform point)
+	{
+		return point.GetComponentsInChildren<ParticleSystem>().Length;
+	}
+
+	[Fact]
+	public void TheStoryScreenShowsTheQuestAndATapStartsTheBattle()
+	{
+		Do("click BtnToBattle");
+		Do("click BtnQuests");
+		Do("click PointMain");
+		Do("click BtnGo");
+		EngineHost.Frame();
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal("Reach the points", Text("StoryTitle"));
+		Assert.False(Active("Single(Clone)"));
+
+		Do("tap");
+		Assert.False(Active("StoryTitle"));
+		Assert.True(Active("Single(Clone)") && Active("Statistic(Clone)"));
+		Assert.Equal(3, ZRGameController.instance.resps.Length);
+	}
+
+	[Fact]
+	public void ATournamentClosesTheStoryScreenWithoutATap()
+	{
+		Do("click BtnToBattle");
+		Do("click BtnQuests");
+		Do("click PointTournament");
+		Do("click BtnGo");
+		EngineHost.Run(1);
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.False(Active("StoryTitle"));
+		Assert.Equal(ZRPlayerMode.Multiplayer, ZRGameController.instance.playerMode);
+		Assert.NotNull(Player());
+	}
+
+	[Fact]
+	public void TheStageTimerCountsDownTurnsRedBeepsAndEndsInTheHangar()
+	{
+		StartBattle();
+		ZRVehicle player = Player();
+		Assert.Equal(GameObject.Find("Respawn-1").transform.position, player.transform.position);
+		Assert.Same(player.transform, ZRCamera.instance.target);
+		EngineHost.Run(1);
+		Assert.Equal("1:29", Text("Timer"));
+		Assert.Equal(Color.white, Get<Text>("Timer").color);
+
+		EngineHost.Run(84);
+		Assert.Equal("0:05", Text("Timer"));
+		Assert.Equal(Color.red, Get<Text>("Timer").color);
+		Assert.Contains(AudioSource.Played, c => c.name == "Beep");
+		EngineHost.Run(6);
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.True(Active("WindowResult"));
+	}
+
+	[Fact]
+	public void DrivingByKeysAndJoystickToBothPointsEndsTheQuestAndCutsTheStage()
+	{
+		StartBattle();
+		ZRVehicle player = Player();
+		Transform tyre = player.GetComponentInChildren<ZRWheel>().transform;
+		Do("axes 0 1");
+		EngineHost.Run(4);
+		Assert.True(player.transform.position.z > 35);
+		Assert.Equal(player.transform.position, GameObject.Find("CameraRig").transform.position);
+		Assert.NotEqual(0, tyre.localEulerAngles.x);
+		Assert.Equal("1|2", Text("TaskNeed"));
+
+		Do("joy -1 0");
+		EngineHost.Run(6);
+		Assert.True(player.transform.position.x < -25);
+		Assert.Equal("2|2", Text("TaskNeed"));
+		Assert.Equal("0:05", Text("Timer"));
+		Do("joy end");
+		Do("axes 0 0");
+		EngineHost.Run(2);
+		Assert.True(player.rigidbody.velocity.magnitude < 3);
+	}
+
+	[Fact]
+	public void PressingOnAgainstAnObstacleBacksTheCarAway()
+	{
+		StartBattle();
+		Bot(0, 6);
+		Do("axes 0 1");
+		EngineHost.Run(0.5f);
+		Assert.True(Player().transform.position.z < -0.5f);
+	}
+
+	[Fact]
+	public void ABotSpawnsOnTeam999WaitsAtHomeAndComesForThePlayerInVisionRange()
+	{
+		StartBattle();
+		EngineHost.Run(8);
+		ZRBot bot = Assert.Single(Object.FindObjectsOfType<ZRBot>());
+		Assert.Equal(999, bot.team);
+		Assert.Equal("GameController", bot.transform.parent.name);
+		Assert.Equal(new Vector3(0, 0, 80), bot.transform.position);
+
+		Do("axes 0 1");
+		EngineHost.Run(3);
+		Do("axes 0 0");
+		EngineHost.Run(6);
+		Assert.True(bot.transform.position.z < 79);
+
+		bot.commonSettings.Change(ZRSetting.HP, -100, ZRDamageType.None, Player());
+		EngineHost.Run(6);
+		Assert.Equal(2, Object.FindObjectsOfType<ZRBot>().Length);
+	}
+
+	[Fact]
+	public void OnAHardQuestTougherBotsFollowThePlayerFromBeyondVisionRange()
+	{
+		StartBattle("PointEvent1");
+		EngineHost.Run(12);
+		ZRBot bot = Assert.Single(Object.FindObjectsOfType<ZRBot>());
+		Assert.Equal(120, HP(bot));
+		Assert.True(bot.transform.position.z < 75);
+	}
+
+	[Fact]
+	public void ShootFiresByInputAndScreenButtonAtItsRateFromPointsInTurnOrTogether()
+	{
+		StartBattle();
+		ZRModule gun = Player().slotModules[ZRBattleSlot.Main];
+		Transform[] turret = GameObject.Find("Turret").GetComponent<ZRModule>().points;
+		Do("press Shoot");
+		Do("press Shoot");
+		Assert.Equal("98", Text("AmmoShoot"));
+		Assert.Equal(new[] { 0, 1 }, gun.points.Select(Muzzles));
+		Assert.Equal(new[] { 1, 1 }, turret.Select(Muzzles));
+
+		Do("click BtnShoot");
+		EngineHost.Run(1);
+		Do("click BtnShootUp");
+		int shots = gun.points.Sum(Muzzles);
+		Assert.InRange(shots, 5, 7);
+		Assert.InRange(Muzzles(gun.points[0]) - Muzzles(gun.points[1]), -1, 1);
+		Assert.Equal(Muzzles(turret[0]), Muzzles(turret[1]));
+		EngineHost.Run(1);
+		Assert.Equal(shots, gun.points.Sum(Muzzles));
+	}
+
+	[Fact]
+	public void AnEmptyCageRefusesTheShieldUntilReductionFillsItThenItArmorsAndReflects()
+	{
+		PlayerPrefs.SetInt("Expa", 100);
+		PlayerPrefs.SetInt("Money", 100);
+		EngineHost.LoadScene(0);
+		EngineHost.Frame();
+		Do("click BtnPlus");
+		EngineHost.Run(1);
+		Do("click BtnAccelerate");
+		Do("click TglAbility");
+		StartBattle();
+		ZRVehicle player = Player();
+		ZRValue armor = player.slotModules[ZRBattleSlot.Unique].settings[ZRSetting.Armor];
+		Do("press Ability");
+		Assert.NotEqual(armor.max, player.settings[ZRSetting.Armor].max);
+
+		EngineHost.Run(10);
+		Assert.Equal("100", Text("AmmoAbility"));
+		Do("press Ability");
+		Assert.Equal("0", Text("AmmoAbility"));
+		Assert.Equal(armor.max, player.settings[ZRSetting.Armor].max);
+
+		EngineHost.Run(1.1f);
+		ZRVehicle bot = Bot(60, 60);
+		EngineHost.Frame();
+		float hp = HP(player), botHp = HP(bot);
+		player.commonSettings.Change(ZRSetting.HP, -20, ZRDamageType.None, bot);
+		Assert.Equal(20, hp - HP(player));
+		Assert.Equal(10, botHp - HP(bot));
+		EngineHost.Run(4);
+		Assert.NotEqual(armor.max, player.settings[ZRSetting.Armor].max);
+	}
+
+	[Fact]
+	public void TheMachineGunRayHitsTheBotAheadSometimesWithACriticalStrike()
+	{
+		StartBattle();
+		ZRVehicle bot = Bot(3, 6);
+		bot.settings[ZRSetting.HP] = new ZRValue(1000);
+		var hits = new List<float>();
+		bot.commonSettings.OnSettingChangeEvent += (s, delta, by) => hits.Add(-delta);
+		EngineHost.Run(0.5f);
+		for (int i = 0; i < 10; i++)
+		{
+			Do("press Shoot");
+			EngineHost.Run(0.5f);
+		}
+		Assert.Contains(hits, h => h >= 8 && h <= 12);
+		Assert.Contains(hits, h => h >= 16 && h <= 24);
+	}
+
+	[Fact]
+	public void ARocketExplodesOnTheTargetAndDamagesOnlyWhatIsAroundIt()
+	{
+		Do("click TglWeapon1");
+		StartBattle();
+		ZRVehicle target = Bot(6, 14), near = Bot(9, 16), far = Bot(-8, 14);
+		EngineHost.Run(0.6f);
+		Do("press Shoot");
+		Assert.True(Active("Rocket(Clone)"));
+		EngineHost.Run(1);
+		Assert.False(Active("Rocket(Clone)"));
+		Assert.True(HP(target) < 60 && HP(near) < 60);
+		Assert.Equal(60, HP(far));
+	}
+
+	[Fact]
+	public void APickedUpBombExplodesWhenABotTouchesIt()
+	{
+		StartBattle();
+		Assert.False(Active("BtnAlt"));
+		Do("axes 0 1");
+		EngineHost.Run(1.8f);
+		Do("axes 0 0");
+		EngineHost.Run(2.5f);
+		Assert.True(Active("BtnAlt"));
+		Do("press Alternative");
+		Assert.Equal("2", Text("AmmoAlt"));
+		ZRBomb bomb = Object.FindObjectOfType<ZRBomb>();
+		Do("axes 0 1");
+		EngineHost.Run(1);
+		Do("axes 0 0");
+		Assert.True(bomb != null);
+
+		Vector3 at = bomb.transform.position;
+		ZRVehicle hit = Bot(at.x, at.z), near = Bot(at.x + 4, at.z - 3), far = Bot(at.x - 12, at.z);
+		EngineHost.Run(0.1f);
+		Assert.True(bomb == null);
+		Assert.True(HP(hit) < 60 && HP(near) < 60);
+		Assert.Equal(60, HP(far));
+		Assert.Equal(120, HP(Player()));
+	}
+
+	[Fact]
+	public void TheLaserBeamBurnsTheBotItPointsAt()
+	{
+		Do("click TglWeapon2");
+		StartBattle();
+		ZRVehicle bot = Bot(5, 9);
+		Do("click BtnShoot");
+		EngineHost.Run(1);
+		Do("click BtnShootUp");
+		ZRLaserEffect beam = Object.FindObjectOfType<ZRLaserEffect>();
+		Assert.Same(bot.transform, beam.target);
+		Assert.True(HP(bot) < 60 - 24);
+	}
+
+	[Theory]
+	[InlineData(5)]
+	[InlineData(6)]
+	public void TheStormAndTheExplosionGeneratorHitOnlyBotsInRange(int ability)
+	{
+		StartBattle();
+		Player().SetSlot(ZRBattleSlot.Unique, ability);
+		EngineHost.Run(10);
+		ZRVehicle near = Bot(5, 5), far = Bot(0, 60);
+		Do("press Ability");
+		EngineHost.Run(6);
+		Assert.True(HP(near) < 60);
+		Assert.Equal(60, HP(far));
+	}
+
+	[Fact]
+	public void RammingABotDamagesIt()
+	{
+		StartBattle();
+		ZRVehicle bot = Bot(0, 16);
+		Do("axes 0 1");
+		EngineHost.Run(2);
+		Assert.True(HP(bot) < 60);
+		Assert.True(HP(Player()) < 120);
+		Assert.True(Player().commonSettings.statistic.parameters[ZRStatisticParam.Damage] >= 60 - HP(bot));
+	}
+
+	[Fact]
+	public void ABotKilledByThePlayerCountsDropsABonusFallsApartAndIsRemoved()
+	{
+		StartBattle();
+		ZRVehicle bot = Bot(20, 20);
+		var target = bot.gameObject.AddComponent<ZRTaskTarget>();
+		target.taskId = 1;
+		target.deactivateOnComplete = false;
+		EngineHost.Run(0.5f);
+		bot.commonSettings.Change(ZRSetting.HP, -100, ZRDamageType.None, Player());
+		EngineHost.Frame();
+		var stats = Player().commonSettings.statistic.parameters;
+		Assert.Equal(1, stats[ZRStatisticParam.Frags]);
+		Assert.Equal(100, stats[ZRStatisticParam.Damage]);
+		Assert.Equal("1|2", Text("TaskNeed"));
+		Assert.Contains(Object.FindObjectsOfType<ZRBonus>(), b => b.name == "BonusHP(Clone)");
+		Assert.True(Active("Effect3(Clone)"));
+		Assert.Contains(bot.GetComponent<ZRExploder>().explodableObjects, p => p.transform.parent == null);
+		Assert.True(bot.GetComponentInChildren<Animation>()["death_1"].enabled);
+
+		EngineHost.Run(3.1f);
+		Assert.False(bot.collider.enabled);
+		EngineHost.Run(5);
+		Assert.True(bot == null);
+	}
+
+	[Fact]
+	public void AKilledPlayerCannotFireAndRespawnsAfterTheCountdown()
+	{
+		StartBattle();
+		ZRVehicle player = Player();
+		player.commonSettings.Change(ZRSetting.HP, -1000, ZRDamageType.Ram, Bot(60, 60));
+		EngineHost.Frame();
+		Assert.Equal("4", Text("RespawnTimer"));
+		Assert.Equal(1, player.commonSettings.statistic.parameters[ZRStatisticParam.Deaths]);
+		Assert.Equal(1, player.commonSettings.statistic.parameters[ZRStatisticParam.Destroy]);
+		Do("press Shoot");
+		Assert.Equal("100", Text("AmmoShoot"));
+
+		EngineHost.Run(4);
+		Assert.Equal("0", Text("RespawnTimer"));
+		Assert.True(player.destroyed);
+		EngineHost.Run(1);
+		Assert.False(player.destroyed);
+		Assert.Equal(120, HP(player));
+		Assert.True(player.transform.position.magnitude < 0.1f);
+		Do("press Shoot");
+		Assert.Equal("98", Text("AmmoShoot"));
+	}
+}
