@@ -14,10 +14,9 @@ namespace UnityEngine
     {
         static int lastId;
         int id = ++lastId;
-        string objName;
         internal bool destroyed;
 
-        public virtual string name { get { return objName; } set { objName = value; } }
+        public virtual string name { get; set; }
         public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object o) { return o is Object other ? this == other : o == null && !Alive(this); }
@@ -33,8 +32,8 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return Alive(o); }
 
-        // Destroy takes effect at the end of the frame (after t seconds of game time when given).
-        public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) EngineHost.QueueDestroy(obj, t); }
+        // Destroy takes effect at the end of the frame.
+        public static void Destroy(Object obj) { if (Alive(obj)) EngineHost.pendingDestroy.Add(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -59,25 +58,17 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, default, default); }
         public static Object Instantiate(Object original) { return Clone(original, false, default, default); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Clone(original, true, position, rotation);
         }
 
-        // Copies the whole object tree: new components (their initialisers run), then the serialized
-        // fields copied, references inside the tree pointing at the copies. Awake runs on the copy.
+        // New components (initialisers run), then serialized fields copied, references into the tree remapped.
         static Object Clone(Object original, bool posed, Vector3 position, Quaternion rotation)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var o = (Object)original.MemberwiseClone();
-                o.id = ++lastId;
-                return o;
-            }
+            var src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var copy = CloneTree(src, null, map);
             copy.name = src.name + "(Clone)";
@@ -115,9 +106,7 @@ namespace UnityEngine
         }
     }
 
-    // The engine serializer's rules: public and [SerializeField] fields (not [NonSerialized], static or
-    // readonly) of serializable types; [Serializable] classes, lists and arrays deep copied; object
-    // references remapped to the copies. Stand-in components also copy their auto-property fields.
+    // The engine serializer's rules; stand-in components also copy their auto-property fields.
     static class Serializer
     {
         static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
@@ -200,10 +189,6 @@ namespace UnityEngine
             EngineHost.objects.Add(this);
             live = EngineHost.hold == 0;
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -229,7 +214,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+                if (!comps.Exists(r.m_Type0.IsInstanceOfType)) AddComponent(r.m_Type0);
             if (typeof(Transform).IsAssignableFrom(type)) return type == typeof(RectTransform) ? UseRect() : transform;
             var c = AddRaw(type);
             if (c is MonoBehaviour mb) EngineHost.Wake(mb);
@@ -245,7 +230,6 @@ namespace UnityEngine
             return c;
         }
 
-        // A RectTransform takes the place of the object's Transform (a UI object).
         internal RectTransform UseRect()
         {
             if (comps[0] is RectTransform r) return r;
@@ -256,11 +240,6 @@ namespace UnityEngine
             return r;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
-            return null;
-        }
         public T GetComponent<T>()
         {
             foreach (var c in comps) if (c is T t) return t;
@@ -272,9 +251,9 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            var all = GetComponentsInChildren<T>(includeInactive);
+            var all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -289,11 +268,11 @@ namespace UnityEngine
             foreach (var c in t.go.comps) if (c is T x) list.Add(x);
             foreach (var child in t.children) Collect(child, list, includeInactive);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        public T[] GetComponentsInParent<T>()
         {
             var list = new List<T>();
             for (var t = transform; t != null; t = t.parentT)
-                if (includeInactive || t.go.ActiveChain)
+                if (t.go.ActiveChain)
                     foreach (var c in t.go.comps) if (c is T x) list.Add(x);
             return list.ToArray();
         }
@@ -305,7 +284,6 @@ namespace UnityEngine
             return null;
         }
 
-        // Calls the method by name (public or private, 0 or 1 parameter) on every MonoBehaviour here.
         public void SendMessage(string methodName, object value = null)
         {
             foreach (var c in comps.ToArray())
@@ -319,18 +297,17 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
 
-        public Rigidbody rigidbody { get { return go.GetComponent<Rigidbody>(); } }
-        public Collider collider { get { return go.GetComponent<Collider>(); } }
-        public Renderer renderer { get { return go.GetComponent<Renderer>(); } }
+        public Rigidbody rigidbody { get { return go.rigidbody; } }
+        public Collider collider { get { return go.collider; } }
+        public Renderer renderer { get { return go.renderer; } }
         public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
+        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -355,17 +332,15 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineHost.StopRoutines(this); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -373,6 +348,5 @@ namespace UnityEngine
         internal double until;
         internal int frame, fixedStep;
         internal bool done;
-        internal Coroutine waiter;
     }
 }

@@ -16,14 +16,14 @@ namespace UnityEngine
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
+        internal static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static List<Action> queued = new List<Action>();
         internal static int hold, frame, fixedStep, loadedLevel, pendingLevel = -1;
         static double now, fixedNow;
 
         public static string PrefsPath = "zr.prefs";
-        // Exceptions thrown by messages and coroutines: logged and kept here, the frame goes on.
+        // Exceptions thrown by messages and coroutines: logged and kept; the frame goes on.
         public static readonly List<Exception> Errors = new List<Exception>();
         public static event Action OnReset;
 
@@ -48,7 +48,7 @@ namespace UnityEngine
         // The host's first load: as in the engine, the first scene gets no OnLevelWasLoaded.
         public static void LoadScene(int index) { Load(index, false); }
 
-        // An asset: outside the scene, never found, updated or awoken; its children are assets too.
+        // An asset: never found, updated or awoken; its children are assets too.
         public static GameObject Prefab(string name)
         {
             var go = new GameObject(name);
@@ -65,7 +65,7 @@ namespace UnityEngine
         public static void SetButton(string name, bool held) { if (held) Input.held.Add(name); else Input.held.Remove(name); }
         public static void ButtonUp(string name) { Input.ups.Add(name); }
         public static void KeyUp(KeyCode key) { Input.keysUp.Add(key); }
-        public static void SetMouse(Vector3 pos, bool held) { Input.mouse = pos; Input.mouseHeld = held; }
+        public static void SetMouse(Vector3 pos, bool held) { Input.mousePosition = pos; Input.mouseHeld = held; }
 
         public static void Run(float seconds)
         {
@@ -73,8 +73,9 @@ namespace UnityEngine
             while (now + 1e-6 < end) Frame();
         }
 
-        public static void Frame(float dt = 1f / 60f)
+        public static void Frame()
         {
+            const float dt = 1f / 60f;
             frame++;
             now += dt;
             Time.time = (float)now;
@@ -103,9 +104,9 @@ namespace UnityEngine
             Each("LateUpdate");
             GUI.BeginFrame();
             Each("OnGUI");
-            var due = pendingDestroy.FindAll(p => p.Value <= now + 1e-6);
-            pendingDestroy.RemoveAll(p => p.Value <= now + 1e-6);
-            foreach (var p in due) DestroyNow(p.Key);
+            var due = pendingDestroy.ToArray();
+            pendingDestroy.Clear();
+            foreach (var o in due) DestroyNow(o);
             if (pendingLevel >= 0)
             {
                 int n = pendingLevel;
@@ -127,20 +128,22 @@ namespace UnityEngine
             Debug.LogError(e);
         }
 
-        // ---- messages ----
+        internal static MethodInfo FindMethod(Type type, string name, int min, int max)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (x.Name == name && x.GetParameters().Length >= min && x.GetParameters().Length <= max && !x.IsGenericMethodDefinition) return x;
+            return null;
+        }
 
         static MethodInfo Method(Type type, string name)
         {
             MethodInfo m;
-            if (methods.TryGetValue((type, name), out m)) return m;
-            for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (var x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition) { m = x; break; }
-            return methods[(type, name)] = m;
+            if (!methods.TryGetValue((type, name), out m)) methods[(type, name)] = m = FindMethod(type, name, 0, 1);
+            return m;
         }
 
-        // Calls a message by name (the most derived declaration, private or public); a returned
-        // IEnumerator runs as a coroutine.
+        // A returned IEnumerator runs as a coroutine.
         internal static void Send(MonoBehaviour mb, string name, object arg)
         {
             var m = Method(mb.GetType(), name);
@@ -192,8 +195,7 @@ namespace UnityEngine
             Send(mb, "OnDisable", null);
         }
 
-        // Brings the messages of go's tree in line with its active state: Awake and OnEnable for what
-        // became active, OnDisable (and the coroutines stopped) for what became inactive.
+        // Brings the messages of go's tree in line with its active state.
         internal static void Sync(GameObject go)
         {
             if (hold > 0 || go.destroyed) return;
@@ -224,11 +226,8 @@ namespace UnityEngine
             }
         }
 
-        // ---- coroutines ----
-
         internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator routine)
         {
-            if (routine == null) throw new ArgumentNullException("routine");
             if (!mb.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
@@ -249,42 +248,25 @@ namespace UnityEngine
         {
             if (c.frame >= frame) return false;
             if (c.wait is WaitForSeconds) return now + 1e-5 >= c.until;
-            return !(c.wait is WaitForFixedUpdate || c.wait is Coroutine);
+            return !(c.wait is WaitForFixedUpdate);
         }
 
         static void Step(Coroutine c)
         {
-            while (!c.done)
+            bool more;
+            try { more = c.routine.MoveNext(); } catch (Exception e) { Report(e); more = false; }
+            if (c.done) return;
+            if (!more)
             {
-                bool more;
-                try { more = c.routine.MoveNext(); } catch (Exception e) { Report(e); more = false; }
-                if (c.done) return;
-                if (!more)
-                {
-                    c.done = true;
-                    routines.Remove(c);
-                    var w = c.waiter;
-                    if (w != null && !w.done && w.wait == c) Step(w);
-                    return;
-                }
-                object y = c.routine.Current;
-                c.frame = frame;
-                c.fixedStep = fixedStep;
-                if (y is IEnumerator inner) y = StartRoutine(c.owner, inner);
-                c.wait = y;
-                if (y is Coroutine other)
-                {
-                    if (other.done) continue;
-                    other.waiter = c;
-                }
-                if (y is WaitForSeconds s) c.until = now + s.seconds;
+                c.done = true;
+                routines.Remove(c);
                 return;
             }
+            c.wait = c.routine.Current;
+            c.frame = frame;
+            c.fixedStep = fixedStep;
+            if (c.wait is WaitForSeconds s) c.until = now + s.seconds;
         }
-
-        // ---- destroy and scenes ----
-
-        internal static void QueueDestroy(Object o, float t) { pendingDestroy.Add(new KeyValuePair<Object, double>(o, now + t)); }
 
         internal static void DestroyNow(Object o)
         {
@@ -299,7 +281,6 @@ namespace UnityEngine
                 KillComponent(c);
                 c.go.comps.Remove(c);
             }
-            else o.destroyed = true;
         }
 
         static void Kill(GameObject go)
@@ -322,8 +303,7 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        // Every scene root not kept by DontDestroyOnLoad goes, scene n is built (Awake and OnEnable held
-        // until the builder is done, as when the engine loads a scene), then OnLevelWasLoaded(n).
+        // Awake and OnEnable are held until the builder is done, as when the engine loads a scene.
         static void Load(int n, bool message = true)
         {
             Action build;

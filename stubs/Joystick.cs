@@ -10,13 +10,11 @@ public class MovingJoystick
 public class EasyJoystick : MonoBehaviour
 {
     public delegate void JoystickMoveHandler(MovingJoystick move);
-    public delegate void JoystickMoveEndHandler(MovingJoystick move);
-    public static event JoystickMoveHandler On_JoystickMove;
-    public static event JoystickMoveEndHandler On_JoystickMoveEnd;
+    public static event JoystickMoveHandler On_JoystickMove, On_JoystickMoveEnd;
 
     static EasyJoystick() { EngineHost.OnReset += () => { On_JoystickMove = null; On_JoystickMoveEnd = null; }; }
 
-    // Host calls: a finger holds the stick at axis, then lets go.
+    // Host calls.
     public static void Move(Vector2 axis)
     {
         if (On_JoystickMove != null) On_JoystickMove(new MovingJoystick { joystickAxis = axis });
@@ -24,6 +22,6 @@ public class EasyJoystick : MonoBehaviour
 
     public static void MoveEnd()
     {
-        if (On_JoystickMoveEnd != null) On_JoystickMoveEnd(new MovingJoystick { joystickAxis = Vector2.zero });
+        if (On_JoystickMoveEnd != null) On_JoystickMoveEnd(new MovingJoystick());
     }
 }

@@ -42,8 +42,7 @@ namespace UnityEngine
         }
     }
 
-    // Kept in memory, read lazily from EngineHost.PrefsPath and written back on each change: one key a
-    // line, "i" or "s", key and value separated by tabs, with \\, \t, \n and \r escaped.
+    // Written back to EngineHost.PrefsPath on each change: a line per key, "i"/"s" TAB key TAB value.
     public static class PlayerPrefs
     {
         static Dictionary<string, object> data;
@@ -96,16 +95,9 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            object v;
-            return Data.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object v;
-            return Data.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-        }
+        static T Get<T>(string key, T defaultValue) { return Data.TryGetValue(key, out var v) && v is T t ? t : defaultValue; }
+        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Data[key] = value; Write(); }
         public static void SetString(string key, string value) { Data[key] = value ?? ""; Write(); }
         public static void DeleteAll()
@@ -124,13 +116,11 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static readonly HashSet<string> held = new HashSet<string>(), ups = new HashSet<string>();
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-        internal static Vector3 mouse;
         internal static bool mouseHeld;
-        internal static int touches;
 
         public static bool simulateMouseWithTouches { get; set; } = true;
-        public static Vector3 mousePosition { get { return mouse; } }
-        public static int touchCount { get { return touches; } }
+        public static Vector3 mousePosition { get; internal set; }
+        public static int touchCount { get { return 0; } }
 
         public static float GetAxis(string axisName)
         {
@@ -146,9 +136,8 @@ namespace UnityEngine
         internal static void Clear()
         {
             axes.Clear(); held.Clear(); EndFrame();
-            mouse = Vector3.zero;
+            mousePosition = Vector3.zero;
             mouseHeld = false;
-            touches = 0;
             simulateMouseWithTouches = true;
         }
     }
@@ -174,7 +163,6 @@ namespace UnityEngine
         public static int height { get { return 720; } }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
@@ -182,8 +170,6 @@ namespace UnityEngine
     public sealed class MultilineAttribute : Attribute { public MultilineAttribute(int lines) { } }
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
-    // AddComponent adds the required component first when the object lacks it.
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
@@ -196,7 +182,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Instantiate copies the listeners, pointing those on objects inside the copied tree at the copies.
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -207,7 +192,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
     }
 
@@ -215,7 +199,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
     }
 }

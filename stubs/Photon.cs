@@ -28,20 +28,18 @@ namespace Photon
     }
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer }
+public enum PhotonTargets { All, Others }
 
 public class PhotonPlayer
 {
-    public string name { get; set; } = "";
     public int ID { get { return 1; } }
     public readonly bool isLocal = true;
     public Hashtable customProperties = new Hashtable();
-    public bool isMasterClient { get { return PhotonNetwork.isMasterClient; } }
 
     // Merges into customProperties; a null value removes its key.
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
-        if (propertiesToSet == null || propertiesToSet == customProperties) return;
+        if (propertiesToSet == customProperties) return;
         foreach (var kv in new List<KeyValuePair<object, object>>(propertiesToSet))
             if (kv.Value == null) customProperties.Remove(kv.Key); else customProperties[kv.Key] = kv.Value;
     }
@@ -55,8 +53,6 @@ public class RoomInfo
     public byte maxPlayers;
     public override string ToString() { return "Room: '" + name + "' " + playerCount + "/" + maxPlayers + " players."; }
 }
-
-public class Room : RoomInfo { }
 
 public class RoomOptions
 {
@@ -72,37 +68,18 @@ public class TypedLobby
 
 public class PhotonView : Photon.MonoBehaviour
 {
-    [SerializeField] int m_ViewID;
+    public int viewID;
     public int ownerId; // 0: a scene object, held by the master client (the local player in a room)
-    public int viewID { get { return m_ViewID; } set { m_ViewID = value; } }
     public bool isMine { get { return ownerId == 0 || ownerId == PhotonNetwork.player.ID; } }
 
-    static MethodInfo FindMethod(Type t, string name, int count)
-    {
-        for (; t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
-            foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (m.Name == name && m.GetParameters().Length == count) return m;
-        return null;
-    }
-
-    public static PhotonView Find(int viewID)
-    {
-        foreach (var v in FindObjectsOfType<PhotonView>())
-            if (v.viewID == viewID) return v;
-        return null;
-    }
-
-    // All and MasterClient targets run the method here at once (the local player is the master);
-    // Others reach nobody, as no other player exists.
+    // All runs the method here at once; Others reach nobody, as no other player exists.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
-        if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
-        parameters = parameters ?? new object[0];
+        if (target == PhotonTargets.Others) return;
         bool found = false;
         foreach (var b in GetComponents<UnityEngine.MonoBehaviour>())
         {
-            var m = FindMethod(b.GetType(), methodName, parameters.Length);
+            var m = EngineHost.FindMethod(b.GetType(), methodName, parameters.Length, parameters.Length);
             if (m != null) { m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, parameters, null); found = true; }
         }
         if (!found) Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" that takes " + parameters.Length + " argument(s)");
@@ -117,9 +94,8 @@ public static class PhotonExtensions
 public static class PhotonNetwork
 {
     public static PhotonPlayer player { get; private set; }
-    public static Room room { get; private set; }
+    public static RoomInfo room { get; private set; }
     public static bool connected { get; private set; }
-    public static bool insideLobby { get; private set; }
     public static bool inRoom { get { return room != null; } }
     public static bool isMasterClient { get { return inRoom; } }
     public static PhotonPlayer[] playerList { get { return inRoom ? new[] { player } : new PhotonPlayer[0]; } }
@@ -138,12 +114,11 @@ public static class PhotonNetwork
     {
         player = new PhotonPlayer();
         room = null;
-        connected = connecting = insideLobby = false;
+        connected = connecting = false;
         lastViewID = 0;
         instantiated.Clear();
     }
 
-    // The message goes to every behaviour of the active objects.
     static void Send(string message)
     {
         var objects = new HashSet<GameObject>();
@@ -159,7 +134,7 @@ public static class PhotonNetwork
         {
             if (!connecting) return;
             connecting = false;
-            connected = insideLobby = true;
+            connected = true;
             Send("OnJoinedLobby");
         });
         return true;
@@ -181,15 +156,9 @@ public static class PhotonNetwork
         EngineHost.NextFrame(() =>
         {
             if (!connected || inRoom) return;
-            var r = new Room { name = roomName, playerCount = 1 };
-            if (roomOptions != null)
-            {
-                r.maxPlayers = roomOptions.maxPlayers;
-                if (roomOptions.customRoomProperties != null)
-                    foreach (var kv in roomOptions.customRoomProperties) r.customProperties[kv.Key] = kv.Value;
-            }
+            var r = new RoomInfo { name = roomName, playerCount = 1, maxPlayers = roomOptions.maxPlayers };
+            foreach (var kv in roomOptions.customRoomProperties) r.customProperties[kv.Key] = kv.Value;
             room = r;
-            insideLobby = false;
             Send("OnCreateRoom");
             Send("OnJoinedRoom");
         });
@@ -223,12 +192,6 @@ public static class PhotonNetwork
         return go;
     }
 
-    public static void Destroy(GameObject go)
-    {
-        instantiated.Remove(go);
-        if (go != null) UnityEngine.Object.Destroy(go);
-    }
-
     public static void DestroyAll()
     {
         foreach (var go in instantiated) if (go != null) UnityEngine.Object.Destroy(go);
@@ -237,7 +200,7 @@ public static class PhotonNetwork
 
     public static void Disconnect()
     {
-        connected = connecting = insideLobby = false;
+        connected = connecting = false;
         room = null;
     }
 }

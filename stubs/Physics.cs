@@ -5,15 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Stand-in for ForceMode.
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-    // Stand-in for Collider: the world-axis box enclosing its shape (object's scale and turn applied).
+    // The world-axis box enclosing its shape (object's scale and turn applied).
     public class Collider : Component
     {
-        [SerializeField] internal bool on = true, trigger;
-        public bool enabled { get => on; set => on = value; }
-        public bool isTrigger { get => trigger; set => trigger = value; }
+        public bool enabled = true, isTrigger;
         public Rigidbody attachedRigidbody
         {
             get
@@ -40,75 +37,57 @@ namespace UnityEngine
         }
     }
 
-    // Stand-in for BoxCollider.
     public class BoxCollider : Collider
     {
-        [SerializeField] internal Vector3 c, s = Vector3.one;
-        public Vector3 center { get => c; set => c = value; }
-        public Vector3 size { get => s; set => s = value; }
-        internal override Vector3 Center => c;
-        internal override Vector3 Half(Vector3 scale) => Vector3.Scale(s, scale) * 0.5f;
+        public Vector3 center, size = Vector3.one;
+        internal override Vector3 Center => center;
+        internal override Vector3 Half(Vector3 scale) => Vector3.Scale(size, scale) * 0.5f;
     }
 
-    // Stand-in for SphereCollider: a box of side 2 * radius * the largest scale.
+    // A box of side 2 * radius * the largest scale.
     public class SphereCollider : Collider
     {
-        [SerializeField] internal Vector3 c;
-        [SerializeField] internal float r = 0.5f;
-        public Vector3 center { get => c; set => c = value; }
-        public float radius { get => r; set => r = value; }
-        internal override Vector3 Center => c;
-        internal override Vector3 Half(Vector3 s) => Vector3.one * (r * Math.Max(s.x, Math.Max(s.y, s.z)));
+        public float radius = 0.5f;
+        internal override Vector3 Half(Vector3 s) => Vector3.one * (radius * Math.Max(s.x, Math.Max(s.y, s.z)));
     }
 
-    // Stand-in for WheelCollider: a ray down the suspension; not a box in queries or contacts.
+    // A ray down the suspension; not a box in queries or contacts.
     public class WheelCollider : Collider
     {
-        [SerializeField] internal Vector3 c;
-        [SerializeField] internal float r = 0.5f, susp = 0.3f;
-        public Vector3 center { get => c; set => c = value; }
-        public float radius { get => r; set => r = value; }
-        public float suspensionDistance { get => susp; set => susp = value; }
+        public float radius = 0.5f, suspensionDistance = 0.3f;
         public float steerAngle { get; set; }
         public float brakeTorque { get; set; }
-        // Turns per minute of a wheel rolling at the body's speed along the wheel's forward.
         public float rpm
         {
-            get { var b = attachedRigidbody; return b == null || r <= 0 ? 0f : Vector3.Dot(b.velocity, transform.forward) / (2f * Mathf.PI * r) * 60f; }
+            get { var b = attachedRigidbody; return b == null || radius <= 0 ? 0f : Vector3.Dot(b.velocity, transform.forward) / (2f * Mathf.PI * radius) * 60f; }
         }
-        // Casts down by radius + suspension, ignoring triggers and its own vehicle.
+        // Ignores triggers and its own vehicle.
         public bool GetGroundHit(out WheelHit hit)
         {
             hit = default;
-            if (!on || !gameObject.activeInHierarchy) return false;
-            var hits = Physics.Cast(transform.TransformPoint(c), -transform.up, r + susp, this);
+            if (!enabled || !gameObject.activeInHierarchy) return false;
+            var hits = Physics.Cast(transform.position, -transform.up, radius + suspensionDistance, this);
             if (hits.Count == 0) return false;
-            hit = new WheelHit { point = hits[0].point, normal = hits[0].normal, collider = hits[0].collider };
+            hit = new WheelHit { point = hits[0].point };
             return true;
         }
     }
 
-    // Stand-in for WheelHit.
     public struct WheelHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public Collider collider { get; set; }
+        public Vector3 point;
     }
 
-    // Stand-in for Rigidbody: forces gathered between fixed steps, applied in Physics.Simulate.
+    // Forces gathered between fixed steps, applied in Physics.Simulate.
     public class Rigidbody : Component
     {
-        [SerializeField] internal float m = 1f, drg, adrg = 0.05f;
-        [SerializeField] internal bool kin;
-        [SerializeField] internal Vector3 com;
+        public float mass = 1f, drag;
+        [SerializeField] internal float adrg = 0.05f;
+        public bool isKinematic;
+        public Vector3 centerOfMass;
         internal Vector3 dv, dvRate, dw, dwRate;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get => m; set => m = value; }
-        public float drag { get => drg; set => drg = value; }
-        public bool isKinematic { get => kin; set => kin = value; }
-        public Vector3 centerOfMass { get => com; set => com = value; }
 
         static void Add(ref Vector3 now, ref Vector3 rate, Vector3 v, ForceMode mode, float m)
         {
@@ -121,15 +100,14 @@ namespace UnityEngine
                 default: now += v; break;
             }
         }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => Add(ref dv, ref dvRate, force, mode, m);
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => Add(ref dv, ref dvRate, force, mode, mass);
         // Torque turns as force moves: divided by the mass, no inertia tensor.
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => Add(ref dw, ref dwRate, torque, mode, m);
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * torque, mode);
-        // Pushes away from position, falling off linearly to nothing at radius (radius 0: no falloff).
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => Add(ref dw, ref dwRate, new Vector3(x, y, z), mode, mass);
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode) => Add(ref dw, ref dwRate, transform.rotation * torque, mode, mass);
+        // Falls off linearly to nothing at radius (radius 0: no falloff).
         public void AddExplosionForce(float force, Vector3 position, float radius)
         {
-            Vector3 d = transform.TransformPoint(com) - position;
+            Vector3 d = transform.TransformPoint(centerOfMass) - position;
             float dist = d.magnitude;
             if (radius > 0 && dist > radius) return;
             AddForce((dist > 1e-5f ? d / dist : Vector3.up) * (force * (radius > 0 ? 1f - dist / radius : 1f)));
@@ -139,38 +117,32 @@ namespace UnityEngine
         public void WakeUp() { }
     }
 
-    // Stand-in for RaycastHit.
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
+        public Vector3 point;
+        public float distance;
+        public Collider collider;
         public Transform transform => collider != null ? collider.transform : null;
     }
 
-    // Stand-in for Collision: what an OnCollisionEnter receiver hit.
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
+        public Collider collider;
+        public GameObject gameObject { get { var r = collider.attachedRigidbody; return r != null ? r.gameObject : collider.gameObject; } }
     }
 
-    // Stand-in for LayerMask: the engine's built-in layers, and the project's named ones numbered from 8 on first use.
+    // The project's named layers, numbered from 8 on first use.
     public struct LayerMask
     {
-        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
-            { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
         public static int NameToLayer(string name)
         {
-            if (!layers.TryGetValue(name, out int l)) layers[name] = l = 8 + layers.Count - 5;
+            if (!layers.TryGetValue(name, out int l)) layers[name] = l = 8 + layers.Count;
             return l;
         }
     }
 
-    // Stand-in for Physics: queries see enabled colliders on active objects (not wheels, not layer
-    // "Ignore Raycast"); Simulate is the fixed step: forces, drag, motion, push-out, contact messages.
+    // Queries see enabled colliders on active objects, not wheels; Simulate is the fixed step.
     public class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
@@ -178,11 +150,11 @@ namespace UnityEngine
         static Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
         static Physics() { EngineHost.OnReset += () => contacts.Clear(); }
 
-        static List<Collider> Live(bool query = true)
+        static List<Collider> Live()
         {
             var list = new List<Collider>();
             foreach (var c in Object.FindObjectsOfType<Collider>())
-                if (c.on && !(c is WheelCollider) && (!query || c.gameObject.layer != 2)) list.Add(c);
+                if (c.enabled && !(c is WheelCollider)) list.Add(c);
             return list;
         }
 
@@ -197,28 +169,26 @@ namespace UnityEngine
             Transform root = wheel != null ? Root(wheel.transform) : null;
             foreach (var c in Live())
             {
-                if (wheel != null && (c.trigger || (own != null ? c.attachedRigidbody == own : Root(c.transform) == root))) continue;
+                if (wheel != null && (c.isTrigger || (own != null ? c.attachedRigidbody == own : Root(c.transform) == root))) continue;
                 c.Box(out var lo, out var hi);
                 float[] O = A(o), D = A(dir), L = A(lo), H = A(hi);
                 if (O[0] > L[0] && O[0] < H[0] && O[1] > L[1] && O[1] < H[1] && O[2] > L[2] && O[2] < H[2])
                 {
-                    if (wheel != null) hits.Add(new RaycastHit { point = new Vector3(o.x, hi.y, o.z), normal = Vector3.up, collider = c });
+                    if (wheel != null) hits.Add(new RaycastHit { point = new Vector3(o.x, hi.y, o.z), collider = c });
                     continue;
                 }
-                float tmin = 0, tmax = max; int axis = -1; bool miss = false; // slab test
+                float tmin = 0, tmax = max; bool miss = false; // slab test
                 for (int i = 0; i < 3 && !miss; i++)
                 {
                     if (Math.Abs(D[i]) < 1e-9f) { miss = O[i] < L[i] || O[i] > H[i]; continue; }
                     float t1 = (L[i] - O[i]) / D[i], t2 = (H[i] - O[i]) / D[i];
                     if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-                    if (t1 > tmin) { tmin = t1; axis = i; }
+                    if (t1 > tmin) tmin = t1;
                     if (t2 < tmax) tmax = t2;
                     miss = tmin > tmax;
                 }
                 if (miss) continue;
-                var n = new float[3];
-                if (axis >= 0) n[axis] = -Math.Sign(D[axis]);
-                hits.Add(new RaycastHit { point = o + dir * tmin, normal = V(n), distance = tmin, collider = c });
+                hits.Add(new RaycastHit { point = o + dir * tmin, distance = tmin, collider = c });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
@@ -227,15 +197,15 @@ namespace UnityEngine
         static float[] A(Vector3 v) => new[] { v.x, v.y, v.z };
         static Vector3 V(float[] a) => new Vector3(a[0], a[1], a[2]);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             var h = Cast(origin, direction, maxDistance);
             hitInfo = h.Count > 0 ? h[0] : default;
             return h.Count > 0;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) =>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) =>
             Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) =>
             Cast(origin, direction, maxDistance).ToArray();
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
@@ -243,7 +213,8 @@ namespace UnityEngine
             foreach (var c in Live())
             {
                 c.Box(out var lo, out var hi);
-                if ((Vector3.Max(lo, Vector3.Min(hi, position)) - position).sqrMagnitude <= radius * radius) res.Add(c);
+                var p = new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
+                if ((p - position).sqrMagnitude <= radius * radius) res.Add(c);
             }
             return res.ToArray();
         }
@@ -254,25 +225,25 @@ namespace UnityEngine
             {
                 Vector3 v = b.velocity + b.dvRate * dt + b.dv, w = b.angularVelocity + b.dwRate * dt + b.dw;
                 b.dv = b.dvRate = b.dw = b.dwRate = Vector3.zero;
-                if (b.kin) continue;
-                v *= Math.Max(0f, 1f - b.drg * dt);
+                if (b.isKinematic) continue;
+                v *= Math.Max(0f, 1f - b.drag * dt);
                 w *= Math.Max(0f, 1f - b.adrg * dt);
                 if (w.magnitude > 7f) w = w.normalized * 7f; // the engine's default top angular speed
                 b.velocity = v; b.angularVelocity = w;
                 b.transform.position += v * dt;
                 if (w.sqrMagnitude > 0) b.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * b.transform.rotation;
             }
-            var cols = Live(false);
+            var cols = Live();
             var rbs = new Rigidbody[cols.Count];
             for (int i = 0; i < cols.Count; i++) rbs[i] = cols[i].attachedRigidbody;
             // Solid colliders without a body push moving bodies back out along the shallowest axis.
             for (int i = 0; i < cols.Count; i++)
             {
                 var b = rbs[i];
-                if (b == null || b.kin || cols[i].trigger) continue;
+                if (b == null || b.isKinematic || cols[i].isTrigger) continue;
                 for (int j = 0; j < cols.Count; j++)
                 {
-                    if (rbs[j] != null || cols[j].trigger) continue;
+                    if (rbs[j] != null || cols[j].isTrigger) continue;
                     cols[i].Box(out var lo, out var hi); cols[j].Box(out var slo, out var shi);
                     float[] up = A(shi - lo), dn = A(hi - slo), n = new float[3]; // push + or - per axis
                     int axis = -1; float best = float.MaxValue, sign = 0;
@@ -290,7 +261,7 @@ namespace UnityEngine
                     if (into < 0) b.velocity -= nv * into;
                 }
             }
-            // Contacts, as the engine: overlapping (or touching) pairs with a body on at least one side.
+            // Contacts: overlapping (or touching) pairs with a body on at least one side.
             var boxes = new Vector3[cols.Count * 2];
             for (int i = 0; i < cols.Count; i++) cols[i].Box(out boxes[2 * i], out boxes[2 * i + 1]);
             var now = new Dictionary<(int, int), Contact>();
@@ -304,7 +275,7 @@ namespace UnityEngine
                     Vector3 alo = boxes[2 * i], ahi = boxes[2 * i + 1], blo = boxes[2 * j], bhi = boxes[2 * j + 1];
                     if (alo.x > bhi.x + e || blo.x > ahi.x + e || alo.y > bhi.y + e || blo.y > ahi.y + e || alo.z > bhi.z + e || blo.z > ahi.z + e) continue;
                     int ia = a.GetInstanceID(), ib = b.GetInstanceID();
-                    now[ia < ib ? (ia, ib) : (ib, ia)] = new Contact { a = a, b = b, trigger = a.trigger || b.trigger };
+                    now[ia < ib ? (ia, ib) : (ib, ia)] = new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
                 }
             var old = contacts;
             contacts = now;
@@ -319,7 +290,7 @@ namespace UnityEngine
                 if (c.trigger && c.a != null && c.b != null) { Send(c.a, "OnTriggerExit", c.b); Send(c.b, "OnTriggerExit", c.a); }
         }
 
-        // To the collider's object and, when elsewhere, its body's object, as the engine does.
+        // To the collider's object and, when elsewhere, its body's object.
         static void Send(Collider self, string message, object arg)
         {
             if (self == null) return;

@@ -13,33 +13,32 @@ namespace UnityEngine.Advertisements
 
     public class ShowOptions
     {
-        public bool pause { get; set; }
-        public Action<ShowResult> resultCallback { get; set; }
+        public bool pause;
+        public Action<ShowResult> resultCallback;
     }
 
     public static class Advertisement
     {
         static ShowResult? ready;
+        static bool initialized;
 
-        static Advertisement() { EngineHost.OnReset += () => { ready = null; isInitialized = false; allowPrecache = false; }; }
+        static Advertisement() { EngineHost.OnReset += () => { ready = null; initialized = false; allowPrecache = false; }; }
 
         public static bool isSupported { get { return true; } }
-        public static bool isInitialized { get; private set; }
         public static bool allowPrecache { get; set; }
 
-        public static void Initialize(string appId, bool testMode = false) { isInitialized = true; }
+        public static void Initialize(string appId, bool testMode) { initialized = true; }
 
-        public static bool isReady(string zoneId = null) { return isInitialized && ready.HasValue; }
+        public static bool isReady() { return initialized && ready.HasValue; }
 
-        // Plays the ready ad (it is used up) and reports its result; with none ready, Failed.
-        public static void Show(string zoneId = null, ShowOptions options = null)
+        // The ready ad is used up; with none ready, Failed.
+        public static void Show(string zoneId, ShowOptions options)
         {
-            var result = isReady(zoneId) ? ready.Value : ShowResult.Failed;
+            var result = isReady() ? ready.Value : ShowResult.Failed;
             ready = null;
             if (options != null && options.resultCallback != null) options.resultCallback(result);
         }
 
-        // Test call: makes one ad ready that ends with the given result.
         public static void SetReady(ShowResult result) { ready = result; }
     }
 }
@@ -48,19 +47,16 @@ namespace Unibill
 {
     public class PurchaseEvent
     {
-        public PurchasableItem PurchasedItem { get; private set; }
-        public string Receipt { get; private set; }
+        public readonly PurchasableItem PurchasedItem;
+        public readonly string Receipt;
         public PurchaseEvent(PurchasableItem item, string receipt) { PurchasedItem = item; Receipt = receipt; }
     }
 }
 
 public class PurchasableItem
 {
-    public string Id { get; set; }
-    public string localizedTitle { get; set; }
-    public string localizedPriceString { get; set; }
-    public string isoCurrencySymbol { get; set; }
-    public bool AvailableToPurchase { get; set; } = true;
+    public string Id, localizedTitle, localizedPriceString, isoCurrencySymbol;
+    public bool AvailableToPurchase = true;
 }
 
 public static class Unibiller
@@ -73,19 +69,14 @@ public static class Unibiller
 
     public static PurchasableItem[] AllPurchasableItems { get { return items.ToArray(); } }
 
-    // Items passed here join those the service lists.
-    public static void Initialise(List<PurchasableItem> runtimeProducts = null)
-    {
-        if (runtimeProducts != null) SetItems(runtimeProducts.ToArray());
-    }
+    public static void Initialise(List<PurchasableItem> runtimeProducts) { }
 
-    // No payment can be made here, so the purchase stays unpaid and nothing is raised.
-    public static void initiatePurchase(PurchasableItem item, string developerPayload = "")
+    public static void initiatePurchase(PurchasableItem item, string developerPayload)
     {
         Debug.Log("Unibiller: purchase of " + (item == null ? "null" : item.Id) + " left unpaid");
     }
 
-    // Host/test calls: the items the service lists, and a completed purchase.
+    // Host and test calls.
     public static void SetItems(params PurchasableItem[] list)
     {
         foreach (var i in list) if (!items.Contains(i)) items.Add(i);

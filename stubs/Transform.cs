@@ -26,14 +26,13 @@ namespace UnityEngine
             get { return parentT == null ? lr : parentT.rotation * lr; }
             set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public Transform parent { get { return parentT; } set { SetParent(value); } }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
@@ -71,7 +70,7 @@ namespace UnityEngine
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         }
 
-        // Raw hierarchy work for the core (no world pose kept, no messages).
+        // Raw hierarchy work for the core: no world pose kept, no messages.
         internal void Attach(Transform p) { parentT = p; p.children.Add(this); }
         internal void Detach() { if (parentT != null) parentT.children.Remove(this); parentT = null; }
         internal virtual void CopyPose(Transform s) { lp = s.lp; lr = s.lr; ls = s.ls; }
@@ -84,8 +83,7 @@ namespace UnityEngine
         }
     }
 
-    // Anchors sit at the parent's pivot and the pivot at the rect's centre: anchoredPosition is the
-    // local position's x and y, the size is sizeDelta.
+    // Anchors at the parent's pivot, pivot at the rect's centre; the size is sizeDelta.
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }

@@ -15,8 +15,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Graphic : MonoBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
-        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public Color color = Color.white;
     }
 
     public class Text : Graphic
@@ -27,41 +26,35 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField] Sprite m_Sprite;
+        public Sprite sprite;
         [SerializeField] float m_FillAmount = 1f;
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     public class RawImage : Graphic
     {
-        [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
+        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool interactable = true;
     }
 
     public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
         [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleGroup m_Group;
-        public ToggleGroup group { get { return m_Group; } set { m_Group = value; } }
 
-        // A change raises onValueChanged; switched on inside a group, the group's other toggles go off.
         public bool isOn
         {
             get { return m_IsOn; }
@@ -69,13 +62,12 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
+                if (value && group != null) group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
     }
 
-    // Radio behaviour: the active toggles that name this group.
     public class ToggleGroup : MonoBehaviour
     {
         public void NotifyToggleOn(Toggle toggle)
@@ -89,8 +81,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
     }
 }
