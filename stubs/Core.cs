@@ -251,11 +251,6 @@ namespace UnityEngine
             foreach (var c in comps) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>()
-        {
-            var all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -267,14 +262,6 @@ namespace UnityEngine
             if (!includeInactive && !t.go.ActiveChain) return;
             foreach (var c in t.go.comps) if (c is T x) list.Add(x);
             foreach (var child in t.children) Collect(child, list, includeInactive);
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = transform; t != null; t = t.parentT)
-                if (t.go.ActiveChain)
-                    foreach (var c in t.go.comps) if (c is T x) list.Add(x);
-            return list.ToArray();
         }
 
         // Active objects only.
@@ -304,10 +291,20 @@ namespace UnityEngine
         public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            var all = GetComponentsInChildren<T>(includeInactive);
+            return all.Length > 0 ? all[0] : default(T);
+        }
+        public T[] GetComponentsInParent<T>()
+        {
+            var list = new List<T>();
+            for (var t = transform; t != null; t = t.parentT)
+                if (t.go.ActiveChain)
+                    foreach (var c in t.go.comps) if (c is T x) list.Add(x);
+            return list.ToArray();
+        }
     }
 
     public class Behaviour : Component

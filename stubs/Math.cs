@@ -10,12 +10,11 @@ public struct Vector2
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0, 0);
     public float sqrMagnitude => x * x + y * y;
-    public Vector2 normalized { get { var m = (float)Math.Sqrt(sqrMagnitude); return m > 1e-5f ? this / m : zero; } }
+    public Vector2 normalized { get { var m = (float)Math.Sqrt(sqrMagnitude); return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
     public void Set(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -120,6 +119,7 @@ public struct Quaternion
             const double k = 180 / Math.PI;
             return new Vector3(Wrap((float)(ax * k)), Wrap((float)(ay * k)), Wrap((float)(az * k)));
         }
+        set { this = Euler(value); }
     }
 
     static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; return a >= 360f ? 0 : a; }

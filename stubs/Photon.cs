@@ -1,7 +1,6 @@
 // Stand-in for the Photon network service (PUN, ExitGames.Client.Photon), written from what the
 // game's scripts call: an in-process service for one local player. Requests are answered on a
 // later frame with the messages the game listens for; RPCs to All run here, to Others reach nobody.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -77,7 +76,7 @@ public class PhotonView : Photon.MonoBehaviour
     {
         if (target == PhotonTargets.Others) return;
         bool found = false;
-        foreach (var b in GetComponents<UnityEngine.MonoBehaviour>())
+        foreach (var b in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
         {
             var m = EngineHost.FindMethod(b.GetType(), methodName, parameters.Length, parameters.Length);
             if (m != null) { m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, parameters, null); found = true; }
@@ -179,10 +178,7 @@ public static class PhotonNetwork
 
     static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int owner)
     {
-        if (!inRoom) { Debug.LogError("PhotonNetwork: can't instantiate " + prefabName + " outside a room."); return null; }
-        var prefab = Resources.Load(prefabName) as GameObject;
-        if (prefab == null) { Debug.LogError("PhotonNetwork: no prefab in Resources at " + prefabName); return null; }
-        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefabName), position, rotation);
         foreach (var v in go.GetComponentsInChildren<PhotonView>(true))
         {
             v.viewID = ++lastViewID;

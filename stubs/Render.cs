@@ -5,15 +5,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // A plain perspective projection onto the Screen size.
+    // A plain perspective projection onto the Screen size, with a 60 degree field of view.
     public class Camera : Behaviour
     {
-        [SerializeField] internal float fov = 60f; // field of view
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 d = p - transform.position;
             float x = Vector3.Dot(d, transform.right), y = Vector3.Dot(d, transform.up), z = Vector3.Dot(d, transform.forward);
-            float k = Math.Abs(z) < 1e-6f ? 0f : Screen.height * 0.5f / (float)Math.Tan(fov * 0.5f * Mathf.Deg2Rad) / z;
+            float k = Math.Abs(z) < 1e-6f ? 0f : Screen.height * 0.5f / (float)Math.Tan(30f * Mathf.Deg2Rad) / z;
             return new Vector3(Screen.width * 0.5f + x * k, Screen.height * 0.5f + y * k, z);
         }
     }
@@ -62,7 +61,7 @@ namespace UnityEngine
     public class Mesh : Object
     {
         Vector3[] verts = new Vector3[0];
-        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = value == null ? new Vector3[0] : (Vector3[])value.Clone(); }
+        public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
         public int vertexCount => verts.Length;
     }
 
@@ -130,7 +129,7 @@ namespace UnityEngine
         public static readonly List<AudioClip> Played = new List<AudioClip>();
         static AudioSource() { EngineHost.OnReset += () => Played.Clear(); }
         public AudioClip clip;
-        public void Play() { if (clip != null) Played.Add(clip); }
+        public void Play() { PlayClipAtPoint(clip, default); }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { if (clip != null) Played.Add(clip); }
     }
 

@@ -69,6 +69,7 @@ public static class Unibiller
 
     public static PurchasableItem[] AllPurchasableItems { get { return items.ToArray(); } }
 
+    // The game passes no items; the host gives them with SetItems.
     public static void Initialise(List<PurchasableItem> runtimeProducts) { }
 
     public static void initiatePurchase(PurchasableItem item, string developerPayload)
