@@ -8,12 +8,7 @@ public static class ZRMath
 	/// </summary>
 	public static float AngleSigned(Vector3 from, Vector3 to, Vector3 axis)
 	{
-		// The cross product of from and to, read along the axis, gives the sine side.
-		float cx = from.y * to.z - from.z * to.y;
-		float cy = from.z * to.x - from.x * to.z;
-		float cz = from.x * to.y - from.y * to.x;
-		float sin = axis.x * cx + axis.y * cy + axis.z * cz;
-		float cos = Vector3.Dot(from, to);
-		return (float)(System.Math.Atan2(sin, cos) * 180.0 / System.Math.PI);
+		float sin = Vector3.Dot(axis, Vector3.Cross(from, to));
+		return (float)System.Math.Atan2(sin, Vector3.Dot(from, to)) * Mathf.Rad2Deg;
 	}
 }
