@@ -49,6 +49,7 @@ public class ZRShield : ZRModule
 	
 	public void OnSettingChangeReaction(ZRSetting setting, float delta, ZRVehicle performer)
 	{
+		if(performer == null) return;
 		// The fire-rate cooldown also limits how often damage is reflected.
 		if(rate.current > 0) return;
 		rate.Refresh();

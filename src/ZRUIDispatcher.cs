@@ -121,6 +121,8 @@ public class ZRUIDispatcher : MonoBehaviour
 
     public void ToHangar()
     {
+        if (ZRGameController.instance.playerMode == ZRPlayerMode.Multiplayer)
+            ZRGameController.EndBattle();
         PhotonNetwork.Disconnect();
         Application.LoadLevel(0);
     }

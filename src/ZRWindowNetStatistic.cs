@@ -10,6 +10,11 @@ public class ZRWindowNetStatistic : ZRWindow {
     void Start() {
         instance = this;
         Show(false);
+        ZRConnector.OnUpdatePlayerListEvent += UpdateInfo;
+    }
+
+    void OnDestroy() {
+        ZRConnector.OnUpdatePlayerListEvent -= UpdateInfo;
     }
 
     public override void Show(bool value) {

@@ -91,6 +91,7 @@ public class ZRWindowResult : ZRWindow {
             ZRPlayer.ChangeValue(ZRUserParam.Expa, statistic.expa);
             ZRPlayer.ChangeValue(ZRUserParam.Battles, 1);
             ZRStaff.ExpaWeapon(statistic.expa);
+            statistic = null;
         }
         base.Show(value);
 	}
