@@ -74,9 +74,9 @@ public static partial class Scenes
 		Build.Box(gate, new Vector3(1, 3, 12));
 		gate.AddComponent<ZRTaskReactor>().tasks.Add(1);
 		Build.Box(Build.Obj("Wall", null, 0, 1.5f, 100), new Vector3(30, 3, 1));
-		// Along the road north of the start, as is the first quest point.
-		foreach (var b in new[] { ("BonusBomb", 12), ("BonusSpeed", 20), ("BonusDamage", 28), ("BonusHP", 52) })
-			((GameObject)Object.Instantiate(Resources.Load("BonusesSingle/" + b.Item1), V(0, b.Item2), Quaternion.identity)).name = b.Item1;
+		// Along the road north of the start, as is the first quest point; the generator east of it.
+		foreach (var b in new[] { ("BonusBomb", V(0, 12)), ("BonusSpeed", V(0, 20)), ("BonusDamage", V(0, 28)), ("BonusHP", V(0, 52)), ("ExplosionGenerator", V(12, 16)) })
+			((GameObject)Object.Instantiate(Resources.Load("BonusesSingle/" + b.Item1), b.Item2, Quaternion.identity)).name = b.Item1;
 		var water = Build.Obj("Water", null, 30, -1, 30);
 		Build.Box(water, new Vector3(20, 4, 20), true);
 		water.AddComponent<Rigidbody>().isKinematic = true;
@@ -207,7 +207,9 @@ public static partial class Scenes
 		var gen = Module<ZRExplosionGenerator>(null, "ExplosionGenerator", 6, ZRBattleSlot.Unique, "Damage 20 30, Scope 10, Count 3, Duration 1, RPM 60, Cage 100, Spending 100, Reduction 10", 1);
 		gen.buffId = 3;
 		gen.useEffect = 2;
+		Build.Box(gen.gameObject, new Vector3(2, 2, 2), true).center = Vector3.up;
 		modules[6] = gen.gameObject;
+		Register("BonusesSingle/ExplosionGenerator", gen);
 
 		Bonus("BonusHP", ZRInfluence.Vehicle, "HP 50 50", ZRSetMode.Addition, -1);
 		Bonus("BonusDamage", ZRInfluence.Weapons, "Damage 2 2", ZRSetMode.Multyply, -1);
@@ -322,6 +324,7 @@ public static partial class Scenes
 		}
 		var ram = go.AddComponent<ZRRam>();
 		ram.settings = S("Damage 5 10");
+		ram.damageType = ZRDamageType.Ram;
 		ram.action = ZRAction.Respawn; // no fire button reaches the ram
 		if (net)
 		{

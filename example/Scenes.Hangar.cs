@@ -371,7 +371,7 @@ lblResult|Battle results|Итоги боя";
 		int[] durations = { 10, 60, 3600, 2 * 86400 };
 		for (int i = 0; i < 4; i++)
 		{
-			var vs = new ZRVehicleStaff { id = i, name = "Vehicle0" + i, icon = Build.Blank("Vehicle0" + i), enabled = i < 3, abilityId = 4, abilityInstalled = -1, rent = 100 * (i + 1) };
+			var vs = new ZRVehicleStaff { id = i, name = "Vehicle0" + i, icon = Build.Blank("Vehicle0" + i), enabled = i < 3, abilityId = i == 2 ? 5 : 4, abilityInstalled = -1, rent = 100 * (i + 1) };
 			vs.expaCost = i < 2 ? 0 : 500 * (i - 1);
 			vs.cost = i < 2 ? 0 : 3000 * (i - 1);
 			vs.descriptions.Add(vs.name + "Desc");
