@@ -6,30 +6,21 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-	static ZRVehicle Bot(float x, float z)
-	{
-		return ((GameObject)Object.Instantiate(Resources.Load("EnemiesSingle/Bot01"), new Vector3(x, 0, z), Quaternion.identity)).GetComponent<ZRVehicle>();
-	}
-
-	static float HP(ZRVehicle v)
-	{
-		return v.settings[ZRSetting.HP].current;
-	}
-
 	static int Muzzles(Transform point)
 	{
 		return point.GetComponentsInChildren<ParticleSystem>().Length;
 	}
 
 	[Fact]
-	public void TheStoryScreenShowsTheQuestAndATapStartsTheBattle()
+	public void ToBattleBeginsTheQuestShowsItsStoryAndATapStartsTheBattle()
 	{
-		Do("click BtnToBattle");
-		Do("click BtnQuests");
+		OpenMap();
 		Do("click PointMain");
 		Do("click BtnGo");
 		EngineHost.Frame();
 		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(2, PlayerPrefs.GetInt("Mode"));
+		Assert.Equal(ZRTaskStatus.InProgress, ZRStaff.GetTask().status);
 		Assert.Equal("Reach the points", Text("StoryTitle"));
 		Assert.False(Active("Single(Clone)"));
 
@@ -37,20 +28,6 @@ public class BattleTests : GameTest
 		Assert.False(Active("StoryTitle"));
 		Assert.True(Active("Single(Clone)") && Active("Statistic(Clone)"));
 		Assert.Equal(3, ZRGameController.instance.resps.Length);
-	}
-
-	[Fact]
-	public void ATournamentClosesTheStoryScreenWithoutATap()
-	{
-		Do("click BtnToBattle");
-		Do("click BtnQuests");
-		Do("click PointTournament");
-		Do("click BtnGo");
-		EngineHost.Run(1);
-		Assert.Equal(1, Application.loadedLevel);
-		Assert.False(Active("StoryTitle"));
-		Assert.Equal(ZRPlayerMode.Multiplayer, ZRGameController.instance.playerMode);
-		Assert.NotNull(Player());
 	}
 
 	[Fact]
@@ -74,11 +51,16 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void DrivingByKeysAndJoystickToBothPointsEndsTheQuestAndCutsTheStage()
+	public void DrivingByKeysAndJoystickToBothPointsCompletesTheQuestSwitchesItsReactorOffAndCutsTheStage()
 	{
 		StartBattle();
 		ZRVehicle player = Player();
 		Transform tyre = player.GetComponentInChildren<ZRWheel>().transform;
+		EngineHost.Run(2);
+		Assert.Equal("Drive to both marked points.", Text("TaskDescription"));
+		Assert.Equal("0|2", Text("TaskNeed"));
+		Assert.Equal("Point1", Text("TaskPoint"));
+		Assert.Equal("Warm: 40", Text("TaskDistance"));
 		Do("axes 0 1");
 		EngineHost.Run(4);
 		Assert.True(player.transform.position.z > 35);
@@ -87,9 +69,16 @@ public class BattleTests : GameTest
 		Assert.Equal("1|2", Text("TaskNeed"));
 
 		Do("joy -1 0");
-		EngineHost.Run(6);
+		EngineHost.Run(1);
+		Assert.Equal("Point2", Text("TaskPoint"));
+		Assert.True(Active("Gate"));
+		Assert.False(Get<Toggle>("TaskDone").isOn);
+		EngineHost.Run(5);
 		Assert.True(player.transform.position.x < -25);
 		Assert.Equal("2|2", Text("TaskNeed"));
+		Assert.True(Get<Toggle>("TaskDone").isOn);
+		Assert.False(Active("Gate"));
+		Assert.Empty(Object.FindObjectsOfType<ZRTaskTarget>());
 		Assert.Equal("0:05", Text("Timer"));
 		Do("joy end");
 		Do("axes 0 0");
@@ -162,12 +151,11 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void AnEmptyCageRefusesTheShieldUntilReductionFillsItThenItArmorsAndReflects()
+	public void AnEmptyCageRefusesTheShieldUntilReductionFillsItThenItArmorsAndReflectsOnlyAnAttacker()
 	{
 		PlayerPrefs.SetInt("Expa", 100);
 		PlayerPrefs.SetInt("Money", 100);
-		EngineHost.LoadScene(0);
-		EngineHost.Frame();
+		Restart();
 		Do("click BtnPlus");
 		EngineHost.Run(1);
 		Do("click BtnAccelerate");
@@ -193,6 +181,15 @@ public class BattleTests : GameTest
 		Assert.Equal(10, botHp - HP(bot));
 		EngineHost.Run(4);
 		Assert.NotEqual(armor.max, player.settings[ZRSetting.Armor].max);
+
+		// A bonus heals with no performer to reflect onto while the shield is on.
+		EngineHost.Run(5.5f);
+		Assert.Equal("100", Text("AmmoAbility"));
+		Do("axes 0 1");
+		Do("press Ability");
+		Assert.Equal("0", Text("AmmoAbility"));
+		EngineHost.Run(4.8f);
+		Assert.False(Active("BonusHP"));
 	}
 
 	[Fact]
@@ -269,15 +266,13 @@ public class BattleTests : GameTest
 		Assert.True(HP(bot) < 60 - 24);
 	}
 
-	[Theory]
-	[InlineData(5)]
-	[InlineData(6)]
-	public void TheStormAndTheExplosionGeneratorHitOnlyBotsInRange(int ability)
+	// Once the cage has filled, the ability fired hits the bot beside the player and spares the far one.
+	static void AbilityHitsOnlyTheBotInRange(int ability)
 	{
-		StartBattle();
-		Player().SetSlot(ZRBattleSlot.Unique, ability);
+		Assert.Equal(ability, Player().slotModules[ZRBattleSlot.Unique].id);
 		EngineHost.Run(10);
-		ZRVehicle near = Bot(5, 5), far = Bot(0, 60);
+		Vector3 at = Player().transform.position;
+		ZRVehicle near = Bot(at.x + 5, at.z + 5), far = Bot(at.x, at.z + 40);
 		Do("press Ability");
 		EngineHost.Run(6);
 		Assert.True(HP(near) < 60);
@@ -285,15 +280,29 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void RammingABotDamagesIt()
+	public void TheTanksStormHitsOnlyBotsInRange()
+	{
+		PlayerPrefs.SetInt("Expa", 600);
+		PlayerPrefs.SetInt("Money", 3100);
+		Restart();
+		Do("click BtnNext");
+		Do("click BtnBuy");
+		Do("click BtnBuy");
+		Do("click BtnPlus");
+		EngineHost.Run(1);
+		Do("click BtnAccelerate");
+		StartBattle();
+		AbilityHitsOnlyTheBotInRange(5);
+	}
+
+	[Fact]
+	public void TheExplosionGeneratorPickedUpOnTheMapHitsOnlyBotsInRange()
 	{
 		StartBattle();
-		ZRVehicle bot = Bot(0, 16);
-		Do("axes 0 1");
-		EngineHost.Run(2);
-		Assert.True(HP(bot) < 60);
-		Assert.True(HP(Player()) < 120);
-		Assert.True(Player().commonSettings.statistic.parameters[ZRStatisticParam.Damage] >= 60 - HP(bot));
+		Do("joy 1 0");
+		EngineHost.Run(3);
+		Do("joy end");
+		AbilityHitsOnlyTheBotInRange(6);
 	}
 
 	[Fact]
@@ -323,15 +332,20 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void AKilledPlayerCannotFireAndRespawnsAfterTheCountdown()
+	public void ARammedPlayerDamagesTheBotCountsDestroyedCannotFireAndRespawnsAfterTheCountdown()
 	{
 		StartBattle();
-		ZRVehicle player = Player();
-		player.commonSettings.Change(ZRSetting.HP, -1000, ZRDamageType.Ram, Bot(60, 60));
-		EngineHost.Frame();
+		ZRVehicle player = Player(), bot = Bot(0, 16);
+		player.settings[ZRSetting.HP].current = 5;
+		Do("axes 0 1");
+		for (int i = 0; i < 200 && !player.destroyed; i++) EngineHost.Frame();
+		Do("axes 0 0");
+		var stats = player.commonSettings.statistic.parameters;
+		Assert.True(HP(bot) < 60);
+		Assert.True(stats[ZRStatisticParam.Damage] >= 60 - HP(bot));
 		Assert.Equal("4", Text("RespawnTimer"));
-		Assert.Equal(1, player.commonSettings.statistic.parameters[ZRStatisticParam.Deaths]);
-		Assert.Equal(1, player.commonSettings.statistic.parameters[ZRStatisticParam.Destroy]);
+		Assert.Equal(1, stats[ZRStatisticParam.Deaths]);
+		Assert.Equal(1, stats[ZRStatisticParam.Destroy]);
 		Do("press Shoot");
 		Assert.Equal("100", Text("AmmoShoot"));
 

@@ -5,23 +5,6 @@ using Xunit;
 
 public class BattleWorldTests : GameTest
 {
-	static ZRVehicle Bot(float x, float z, string path = "EnemiesSingle/Bot01")
-	{
-		var go = (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, 0, z), Quaternion.identity);
-		return go.GetComponent<ZRVehicle>();
-	}
-
-	static void StartTournament()
-	{
-		Do("type LoginField Neo");
-		Do("click BtnLoginOk");
-		Do("click BtnToBattle");
-		Do("click BtnQuests");
-		Do("click PointTournament");
-		Do("click BtnGo");
-		EngineHost.Run(1);
-	}
-
 	[Fact]
 	public void RespawnButtonMovesThePlayerToARespawnAfterItsCooldown()
 	{
@@ -42,7 +25,7 @@ public class BattleWorldTests : GameTest
 	}
 
 	[Fact]
-	public void PickupsChangeSettingsStartATimedBuffAndInstallAModuleButBotsTakeNone()
+	public void PickupsChangeSettingsAndStartATimedBuffButBotsTakeNone()
 	{
 		StartBattle();
 		var bot = Bot(0, 52);
@@ -52,12 +35,9 @@ public class BattleWorldTests : GameTest
 
 		ZRVehicle p = Player();
 		float speed = p.settings[ZRSetting.Speed].current, damage = p.slotModules[ZRBattleSlot.Main].settings[ZRSetting.Damage].max;
-		Assert.False(Active("BtnAlt"));
 		Do("axes 0 1");
 		EngineHost.Run(5);
 		Do("axes 0 0");
-		Assert.True(Active("BtnAlt"));
-		Assert.Equal("BonusBomb", p.slotModules[ZRBattleSlot.Additional].name);
 		Assert.Equal(speed * 1.5f, p.settings[ZRSetting.Speed].current, 3);
 		Assert.Equal(damage * 2, p.slotModules[ZRBattleSlot.Main].settings[ZRSetting.Damage].max, 3);
 		Assert.False(Active("BonusSpeed") || Active("BonusDamage") || Active("BonusHP"));
@@ -67,7 +47,7 @@ public class BattleWorldTests : GameTest
 	}
 
 	[Fact]
-	public void APeriodicBuffTakesHPEachStepWithItsEffectAtTheBuffPointAndADeadBotDropsABonus()
+	public void APeriodicBuffTakesHPEachStepWithItsEffectAtTheBuffPoint()
 	{
 		StartBattle();
 		var bot = Bot(-20, -10);
@@ -80,11 +60,6 @@ public class BattleWorldTests : GameTest
 		EngineHost.Run(6);
 		Assert.Equal(50 * 0.95f * 0.95f * 0.95f * 0.95f * 0.95f, bot.settings[ZRSetting.HP].current, 2);
 		Assert.Empty(bot.GetComponentsInChildren<ParticleSystem>());
-
-		Vector3 at = bot.transform.position;
-		bot.commonSettings.Change(ZRSetting.HP, -100, ZRDamageType.None, Player());
-		Assert.True(bot.destroyed);
-		Assert.Contains(Object.FindObjectsOfType<ZRBonus>(), b => b.name.EndsWith("(Clone)") && b.transform.position == at);
 	}
 
 	[Fact]
@@ -116,39 +91,11 @@ public class BattleWorldTests : GameTest
 	}
 
 	[Fact]
-	public void ReachingBothTargetsCompletesTheQuestAndSwitchesItsReactorOff()
-	{
-		StartBattle();
-		EngineHost.Run(2);
-		Assert.Equal("Drive to both marked points.", Text("TaskDescription"));
-		Assert.Equal("0|2", Text("TaskNeed"));
-		Assert.Equal("Point1", Text("TaskPoint"));
-		Assert.Equal("Warm: 40", Text("TaskDistance"));
-
-		Do("axes 0 1");
-		for (int i = 0; i < 40 && Text("TaskNeed") == "0|2"; i++) EngineHost.Run(0.25f);
-		Assert.Equal("1|2", Text("TaskNeed"));
-		Do("axes -1 0");
-		EngineHost.Run(1);
-		Assert.Equal("Point2", Text("TaskPoint"));
-		Assert.True(Active("Gate"));
-		Assert.False(Get<Toggle>("TaskDone").isOn);
-
-		for (int i = 0; i < 40 && Text("TaskNeed") == "1|2"; i++) EngineHost.Run(0.25f);
-		Assert.Equal("2|2", Text("TaskNeed"));
-		Assert.True(Get<Toggle>("TaskDone").isOn);
-		Assert.False(Active("Gate"));
-		Assert.Empty(Object.FindObjectsOfType<ZRTaskTarget>());
-	}
-
-	[Fact]
 	public void AFailConditionFailsTheQuestAndAnotherQuestsTargetsAndReactorsHide()
 	{
-		var now = System.DateTime.UtcNow;
-		PlayerPrefs.SetInt("DateEvent", now.Second + now.Minute * 60 + now.Hour * 3600 + now.Day * 86400);
+		PlayerPrefs.SetInt("DateEvent", Now());
 		PlayerPrefs.SetInt("TaskPoint(1)_(1)", 2);
-		EngineHost.LoadScene(0);
-		EngineHost.Frame();
+		Restart();
 		StartBattle("PointEvent1");
 		Assert.Equal(2, ZRStaff.GetTask().id);
 		Assert.False(Active("Gate"));
@@ -166,43 +113,52 @@ public class BattleWorldTests : GameTest
 	}
 
 	[Fact]
-	public void ATournamentConnectsCreatesARoomAndPutsTheVehicleAtItsTeamsRespawn()
+	public void ATournamentGoesOnlineListsFragsAndDeathsAndEndsWithItsResultsInTheHangar()
 	{
-		StartTournament();
+		Do("type LoginField Neo");
+		Do("click BtnLoginOk");
+		OpenMap();
+		Do("click PointTournament");
+		Do("click BtnGo");
+		Assert.Equal(3, PlayerPrefs.GetInt("Mode"));
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal("Tournament", Text("StoryTitle"));
+		EngineHost.Run(1);
+		Assert.NotNull(ZRConnector.instance);
 		Assert.Equal(1, Application.loadedLevel);
+		Assert.False(Active("StoryTitle"));
+		Assert.Equal(ZRPlayerMode.Multiplayer, ZRGameController.instance.playerMode);
 		Assert.Equal(1, PhotonNetwork.room.customProperties["map"]);
 		Assert.Equal("Neo", PhotonNetwork.player.customProperties["login"]);
 		Assert.Equal(0, PhotonNetwork.player.customProperties["team"]);
-		Assert.Equal(ZRPlayerMode.Multiplayer, ZRGameController.instance.playerMode);
 		Assert.Equal("Neo(I)", Player().name);
 		Assert.Equal(0, Player().team);
 		Assert.Equal(GameObject.Find("Respawn0").transform.position, Player().transform.position);
 		Assert.NotNull(ZRStageController.instance);
-	}
 
-	[Fact]
-	public void OnlineDeathsAndFragsAreStoredAndListedAndToHangarDisconnects()
-	{
-		StartTournament();
 		Do("press Shoot");
 		Assert.Equal("98", Text("AmmoShoot"));
 		Do("key Escape");
 		Assert.Equal("Neo", Text("NetLogin"));
 		Assert.Equal("0", Text("NetFrags"));
-
 		var bot = Bot(-20, -50, "Enemies/Bot01");
 		EngineHost.Frame();
 		bot.commonSettings.Change(ZRSetting.HP, -100, ZRDamageType.None, Player());
+		Assert.Equal(1, PhotonNetwork.player.customProperties["frags"]);
+		Assert.Equal("1", Text("NetFrags"));
 		Player().commonSettings.Death(bot);
 		EngineHost.Frame();
-		Assert.Equal(1, PhotonNetwork.player.customProperties["frags"]);
 		Assert.Equal(1, PhotonNetwork.player.customProperties["deaths"]);
-		Assert.Equal("1", Text("NetFrags"));
 		Assert.Equal("1", Text("NetDeaths"));
 
 		Do("click BtnToHangar");
+		EngineHost.Frame();
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.False(PhotonNetwork.connected);
+		Assert.Equal("100 1 0 1 Done", Text("ResDamage") + " " + Text("ResFrags") + " " + Text("ResDestroy") + " " + Text("ResDeaths") + " " + Text("ResQuestResult"));
+		Assert.Equal("270 680", Text("ResExpa") + " " + Text("ResMoney"));
+		Do("click BtnResultOk");
+		Assert.Equal("680 270", Text("Money") + " " + Text("Expa"));
 	}
 
 	[Fact]

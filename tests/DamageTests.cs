@@ -8,7 +8,7 @@ public class DamageTests : GameTest
 	{
 		StartBattle();
 		ZRCommonSettings player = Player().commonSettings;
-		var enemy = ((GameObject)Object.Instantiate(Resources.Load("EnemiesSingle/Bot01"), new Vector3(50, 0, 50), Quaternion.identity)).GetComponent<ZRVehicle>();
+		var enemy = Bot(50, 50);
 		EngineHost.Frame();
 		float hp = player.currentSettings[ZRSetting.HP].current;
 

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
@@ -6,14 +5,6 @@ using Xunit;
 
 public class HangarTests : GameTest
 {
-	// Stores prefs, then starts the hangar again so it reads them (a timer's start given in seconds ago).
-	static void Restart(string timer = null, int secondsAgo = 0)
-	{
-		if (timer != null) PlayerPrefs.SetString(timer, DateTime.UtcNow.AddSeconds(-secondsAgo).Ticks.ToString());
-		EngineHost.LoadScene(0);
-		EngineHost.Frame();
-	}
-
 	[Fact]
 	public void LoginWindowOpensFirstStoresTheLoginAndStaysClosedWithTheFieldsFilledNextStart()
 	{

@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,25 +5,6 @@ using Xunit;
 
 public class QuestsStoreResultsTests : GameTest
 {
-	// The clock the map's timers and the VIP account store their starts in.
-	static int Now()
-	{
-		DateTime d = DateTime.UtcNow;
-		return d.Second + d.Minute * 60 + d.Hour * 3600 + d.Day * 86400;
-	}
-
-	static void Restart()
-	{
-		EngineHost.LoadScene(0);
-		EngineHost.Frame();
-	}
-
-	static void OpenMap()
-	{
-		Do("click BtnToBattle");
-		Do("click BtnQuests");
-	}
-
 	[Fact]
 	public void TheMapShowsActsOfBoughtVehiclesAndTheSelectedQuest()
 	{
@@ -85,46 +65,24 @@ public class QuestsStoreResultsTests : GameTest
 	}
 
 	[Fact]
-	public void ToBattleBeginsTheQuestStoresTheModeAndLoadsItsMap()
-	{
-		OpenMap();
-		Do("click PointMain");
-		Do("click BtnGo");
-		EngineHost.Frame();
-		Assert.Equal(1, Application.loadedLevel);
-		Assert.Equal(2, PlayerPrefs.GetInt("Mode"));
-		Assert.Equal(ZRTaskStatus.InProgress, ZRStaff.GetTask().status);
-		Assert.Equal("Reach the points", Text("StoryTitle"));
-	}
-
-	[Fact]
-	public void ATournamentGoesThroughTheConnectorInMode3()
-	{
-		OpenMap();
-		Do("click PointTournament");
-		Do("click BtnGo");
-		Assert.Equal(3, PlayerPrefs.GetInt("Mode"));
-		Assert.Equal(0, Application.loadedLevel);
-		Assert.Equal("Tournament", Text("StoryTitle"));
-		EngineHost.Run(1);
-		Assert.NotNull(ZRConnector.instance);
-		Assert.Equal(1, Application.loadedLevel);
-	}
-
-	[Fact]
 	public void AQuestPaidWithKeysIsRefusedWithoutKeysAndANegativeCostGivesKeys()
 	{
-		var quests = ZRStaff.instance.questsById;
-		quests[3].Begin();
-		Assert.Equal(ZRTaskStatus.None, quests[3].status);
-		Assert.Equal("1", Text("NeedValue"));
-		Assert.Equal("0", Text("Keys"));
-
-		quests[4].Begin();
-		Assert.Equal("2", Text("Keys"));
-		quests[3].Begin();
-		Assert.Equal(ZRTaskStatus.InProgress, quests[3].status);
-		Assert.Equal("1", Text("Keys"));
+		PlayerPrefs.SetInt("DateKeys", Now());
+		PlayerPrefs.SetInt("DateEvent", Now());
+		PlayerPrefs.SetInt("TaskPoint(1)_(1)", 3);
+		PlayerPrefs.SetInt("TaskPoint(1)_(2)", 4);
+		// Damage costs a key, Hunt gives two.
+		string[] points = { "PointEvent1", "PointEvent2", "PointEvent1" };
+		int[] keys = { 0, 2, 1 };
+		for (int i = 0; i < points.Length; i++)
+		{
+			Restart();
+			OpenMap();
+			Do("click " + points[i]);
+			Do("click BtnGo");
+			Assert.Equal(keys[i], PlayerPrefs.GetInt("Keys"));
+			Assert.Equal(i == 0 ? ZRTaskStatus.None : ZRTaskStatus.InProgress, ZRStaff.GetTask().status);
+		}
 	}
 
 	[Fact]
@@ -163,8 +121,10 @@ public class QuestsStoreResultsTests : GameTest
 	}
 
 	[Fact]
-	public void BattleResultsShowTheAwardLessTransportAndClosingCreditsIt()
+	public void BattleResultsShowTheAwardLessTransportAndClosingCreditsItOnce()
 	{
+		Do("type LoginField Bob");
+		Do("click BtnLoginOk");
 		StartBattle();
 		EngineHost.Run(95);
 		Assert.Equal(0, Application.loadedLevel);
@@ -175,6 +135,7 @@ public class QuestsStoreResultsTests : GameTest
 
 		Do("click BtnResultOk");
 		Assert.False(Active("WindowResult"));
+		Do("key Escape");
 		Assert.Equal("80 50 1", Text("Money") + " " + Text("Expa") + " " + Text("Battles"));
 		Assert.True(Get<Toggle>("Weapon0Lv1").isOn);
 	}
@@ -196,13 +157,6 @@ public class QuestsStoreResultsTests : GameTest
 		Assert.False(Active("PremiumBlocker"));
 		Do("click BtnResultOk");
 		Assert.Equal(money * 3 / 2 + " " + vipExpa, Text("Money") + " " + Text("Expa"));
-
-		var s = new ZRStatisticSystem { expa = 50, money = 100 };
-		s.AdditionParameter(ZRStatisticParam.Frags, 2);
-		s.AdditionParameter(ZRStatisticParam.Damage, 100);
-		s.CalculateAward(1, 1, 20, ZRTaskType.Tournament);
-		Assert.Equal(80, s.expa);
-		Assert.Equal(480, s.money);
 	}
 
 	[Fact]
