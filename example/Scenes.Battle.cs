@@ -197,9 +197,8 @@ public static partial class Scenes
 		launcher = Module<ZRLauncer>(null, "BonusBomb", 3, ZRBattleSlot.Additional, "Damage 40 60, Scope 6, Speed 100, RPM 30, Cage 3, Spending 1, Reduction 3", 1);
 		launcher.bullet = "Bomb";
 		launcher.effect = 4;
-		Build.Box(launcher.gameObject, new Vector3(2, 2, 2), true).center = Vector3.up;
 		modules[3] = launcher.gameObject;
-		Register("BonusesSingle/BonusBomb", launcher);
+		Pickup(launcher);
 		var shield = Module<ZRShield>(null, "Shield", 4, ZRBattleSlot.Unique, "Armor 0.5 1.5, Damage 0.5 0.5, Duration 5, RPM 60, Cage 100, Spending 100, Reduction 10", 1);
 		shield.useEffect = 1;
 		modules[4] = shield.gameObject;
@@ -207,9 +206,8 @@ public static partial class Scenes
 		var gen = Module<ZRExplosionGenerator>(null, "ExplosionGenerator", 6, ZRBattleSlot.Unique, "Damage 20 30, Scope 10, Count 3, Duration 1, RPM 60, Cage 100, Spending 100, Reduction 10", 1);
 		gen.buffId = 3;
 		gen.useEffect = 2;
-		Build.Box(gen.gameObject, new Vector3(2, 2, 2), true).center = Vector3.up;
 		modules[6] = gen.gameObject;
-		Register("BonusesSingle/ExplosionGenerator", gen);
+		Pickup(gen);
 
 		Bonus("BonusHP", ZRInfluence.Vehicle, "HP 50 50", ZRSetMode.Addition, -1);
 		Bonus("BonusDamage", ZRInfluence.Weapons, "Damage 2 2", ZRSetMode.Multyply, -1);
@@ -293,15 +291,20 @@ public static partial class Scenes
 
 	static void Bonus(string name, ZRInfluence influence, string settings, ZRSetMode mode, int buffId)
 	{
-		var go = EngineHost.Prefab(name);
-		Build.Box(go, new Vector3(2, 2, 2), true).center = Vector3.up;
-		var b = go.AddComponent<ZRBonus>();
+		var b = EngineHost.Prefab(name).AddComponent<ZRBonus>();
 		b.influence = influence;
 		b.settings = S(settings);
 		b.mode = mode;
 		b.buffId = buffId;
 		b.effect = 4;
-		Register("BonusesSingle/" + name, b);
+		Pickup(b);
+	}
+
+	// A pickup lying on the map: a trigger box over the ground, loaded from BonusesSingle by its name.
+	static void Pickup(Component c)
+	{
+		Build.Box(c.gameObject, new Vector3(2, 2, 2), true).center = Vector3.up;
+		Register("BonusesSingle/" + c.name, c);
 	}
 
 	// What vehicles and bots share: body, sound, settings, detachable plates, the ram.
