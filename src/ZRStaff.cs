@@ -404,7 +404,7 @@ public class ZRStaff : MonoBehaviour
 
 
 
-                    // In the default case task is dereferenced here even when it is null.
+                    if (task == null) break;
                     if (task.type == ZRTaskType.Tournament)
                     {
                         // Tournament mode is saved as 3, and that mode skips the level load
@@ -566,9 +566,8 @@ public class ZRStaff : MonoBehaviour
                 break;
 
             case ZRItemState.Bought:
-                // Guards the cost table index; level equal to Count still passes and indexes past
-                // the end.
-                if(current.expa.costTable.Count < current.expa.level)
+                // Guards the cost table index.
+                if(current.expa.costTable.Count <= current.expa.level)
                 {
                     return;
                 }

@@ -89,9 +89,9 @@ public class ZRTaskMapPoint : MonoBehaviour
     /// </summary>
     private void SetTask(ZRTask task)
     {
-        if (task != null)
+        if (this.task != null)
         {
-            task.OnTaskStatusChangedEvent -= OnTaskStatusChangedReaction;
+            this.task.OnTaskStatusChangedEvent -= OnTaskStatusChangedReaction;
         }
 
         this.task = task;

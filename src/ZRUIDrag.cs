@@ -50,9 +50,9 @@ IDropHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
 
     public bool Buy()
     {
-        upgrade.Buy();
+        bool bought = upgrade.Buy();
         Refresh();
-        return true;
+        return bought;
     }
 
     void Refresh()

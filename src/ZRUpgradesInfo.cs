@@ -46,6 +46,7 @@ public class ZRUpgradesInfo : MonoBehaviour
     public void ShowWindow()
     {
         ZRUpgradeStaff upg = ZRStaff.GetUpgradeById(slots[index].upgId);
+        if (upg == null) return;
 
         ZRWindowUpgrade.instance.Show(upg);
 
@@ -100,12 +101,10 @@ public class ZRUpgradesInfo : MonoBehaviour
         if (slots[i].upgId == -1) return;
 
         ZRUpgradeStaff upg = ZRStaff.GetUpgradeById(slots[i].upgId);
-        // The upgrade id must exist; the null check below comes after the level has already been
-        // read.
-        upgradesInfo[i].levelGroup.SetLevel(upg.expa.level);
 
         if (upg != null)
         {
+            upgradesInfo[i].levelGroup.SetLevel(upg.expa.level);
             upgradesInfo[i].image.sprite = upg.icon;
         }
     }

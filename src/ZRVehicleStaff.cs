@@ -28,7 +28,7 @@ public class ZRVehicleStaff : ZRItemStaff
 		state = (ZRItemState)PlayerPrefs.GetInt("Vehicle(" + id + ")_State", 0);	
 		expa.level = PlayerPrefs.GetInt("Vehicle(" + id + ")_Level", 0);
 		
-		if(expaCost == 0)
+		if(expaCost == 0 && state == ZRItemState.Locked)
 		{
 			state = ZRItemState.Unlocked;
 		}
@@ -70,7 +70,7 @@ public class ZRVehicleStaff : ZRItemStaff
 		{
 			if(slots[i].upgId == -1) continue;
 			ZRUpgradeStaff upg = ZRStaff.GetUpgradeById(slots[i].upgId);
-			q.Contact(upg.GetSettings());
+			if(upg != null) q.Contact(upg.GetSettings());
 		}
 		return q.Clone();
 	}

@@ -37,7 +37,7 @@ public class ZRLevelUp
 
     public ZRLevelUp Clone()
     {
-        return new ZRLevelUp(level, text, icon, title, description);
+        return (ZRLevelUp)MemberwiseClone();
     }
 
     public void Complete(ZRVehicleStaff vehicle)

@@ -70,6 +70,10 @@ public class ZRWindowMap : ZRWindow {
         }
         date = System.DateTime.UtcNow;
         time = date.Second + date.Minute * 60 + date.Hour * 3600 + date.Day * 3600 * 24;     
+        // A start stored last month lies ahead of this month's seconds: count it back by that month's length.
+        var month = System.DateTime.DaysInMonth(date.AddMonths(-1).Year, date.AddMonths(-1).Month) * 3600 * 24;
+        if (lastTimeKeys > time) lastTimeKeys -= month;
+        if (lastTime > time) lastTime -= month;
         var curTimeKeys = time - lastTimeKeys;
         var z = (int)curTimeKeys / keysTimer;
         if (z > 0) {

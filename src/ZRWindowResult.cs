@@ -66,12 +66,13 @@ public class ZRWindowResult : ZRWindow {
         premiumExpa.text = acc.type == ZRAccountType.VIP ? statistic.expa.ToString() : (statistic.expa * 1.5f).ToString();
         premiumMoney.text = acc.type == ZRAccountType.VIP ? statistic.money.ToString() : (statistic.money * 1.5f).ToString();
         if (task != null) {
+            questName.transform.parent.gameObject.SetActive(true);
             if (task.type == ZRTaskType.Tournament) {
                 task.status = ZRTaskStatus.Complete;
             }
             quest.isOn = task.status == ZRTaskStatus.Complete;
             questResult.text = task.status == ZRTaskStatus.Complete ? "lblDone".Translate() : "lblFail".Translate();
-            questFail.gameObject.SetActive(true);
+            questFail.gameObject.SetActive(task.status != ZRTaskStatus.Complete);
             questName.text = task.name.Translate();
             questIcon.sprite = task.icon;
         }

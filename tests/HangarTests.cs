@@ -260,5 +260,11 @@ public class HangarTests : GameTest
 		Assert.True(Active("WindowResources"));
 		Assert.Equal(100, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Upgrade(1)_State"));
+
+		// A slot that stores an upgrade id no longer known shows no upgrade.
+		PlayerPrefs.SetInt("Vehicle(1)_Slot(0)", 99);
+		Restart();
+		Do("click BtnSlotInfo0");
+		Assert.False(Active("WindowUpgrade"));
 	}
 }

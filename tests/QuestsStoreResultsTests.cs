@@ -21,6 +21,13 @@ public class QuestsStoreResultsTests : GameTest
 		Assert.Equal("qstReach", Get<Image>("HintIcon").sprite.name);
 		Assert.Equal("100 200 - Easy", Text("HintExpa") + " " + Text("HintMoney") + " " + Text("HintKeys") + " " + Text("HintComplexity"));
 		Assert.True(Get<Toggle>("HintCompleted1").isOn);
+		// Its quest done, the point moves on to the next; the done quest no longer moves it.
+		ZRTask first = ZRStaff.GetTask();
+		first.End(1f);
+		Assert.Equal("Destroy", Text("HintTitle"));
+		first.Begin();
+		first.End(1f);
+		Assert.Equal("Destroy", Text("HintTitle"));
 		Do("click PointEvent1");
 		Assert.Equal("Hunt +", Text("HintTitle") + " " + Text("HintKeys"));
 
@@ -48,6 +55,16 @@ public class QuestsStoreResultsTests : GameTest
 		Assert.StartsWith("00:00:", Text("EventsTimer"));
 		Assert.InRange(int.Parse(Text("EventsTimer").Substring(6)), 17, 20);
 		Assert.Equal("2", Text("Keys"));
+
+		// Stored in the month before: its seconds lie ahead of this month's.
+		System.DateTime last = System.DateTime.UtcNow.AddMonths(-1);
+		int month = System.DateTime.DaysInMonth(last.Year, last.Month) * 86400;
+		PlayerPrefs.SetInt("DateEvent", Now() + month - 10);
+		PlayerPrefs.SetInt("DateKeys", Now() + month - 250);
+		Restart();
+		OpenMap();
+		Assert.InRange(int.Parse(Text("EventsTimer").Substring(6)), 17, 20);
+		Assert.Equal("4", Text("Keys"));
 	}
 
 	[Fact]
@@ -67,6 +84,10 @@ public class QuestsStoreResultsTests : GameTest
 	[Fact]
 	public void AQuestPaidWithKeysIsRefusedWithoutKeysAndANegativeCostGivesKeys()
 	{
+		// No quest chosen yet: no battle.
+		Assert.Null(ZRStaff.GetTask());
+		ZRStaff.instance.ToBattle(2);
+		Assert.Equal(0, Application.loadedLevel);
 		PlayerPrefs.SetInt("DateKeys", Now());
 		PlayerPrefs.SetInt("DateEvent", Now());
 		PlayerPrefs.SetInt("TaskPoint(1)_(1)", 3);
@@ -149,6 +170,7 @@ public class QuestsStoreResultsTests : GameTest
 		StartBattle("PointSurvival");
 		EngineHost.Run(65);
 		Assert.Equal("Done", Text("ResQuestResult"));
+		Assert.False(Active("ResQuestFail"));
 		int money = 330 + 100 * int.Parse(Text("ResFrags"));
 		Assert.Equal(money + " " + money * 3 / 2, Text("ResMoney") + " " + Text("PremiumMoney"));
 		string vipExpa = ((int)(int.Parse(Text("ResExpa")) * 1.5f)).ToString();
