@@ -199,7 +199,7 @@ public static partial class Scenes
 		launcher.effect = 4;
 		modules[3] = launcher.gameObject;
 		Pickup(launcher);
-		var shield = Module<ZRShield>(null, "Shield", 4, ZRBattleSlot.Unique, "Armor 0.5 1.5, Damage 0.5 0.5, Duration 5, RPM 60, Cage 100, Spending 100, Reduction 10", 1);
+		var shield = Module<ZRShield>(null, "Shield", 4, ZRBattleSlot.Unique, "Armor 0.5 0.5, Damage 0.5 0.5, Duration 5, RPM 60, Cage 100, Spending 100, Reduction 10", 1);
 		shield.useEffect = 1;
 		modules[4] = shield.gameObject;
 		modules[5] = Module<ZRStorm>(null, "Storm", 5, ZRBattleSlot.Unique, "Damage 10 20, AttackLength 25, RPM 120, Cage 100, Spending 100, Reduction 10", 1).gameObject;
@@ -341,7 +341,7 @@ public static partial class Scenes
 
 	static ZRCar Vehicle(int id, bool net)
 	{
-		var go = Body(((JNVehicle)id).ToString(), "HP " + hp[id] + ", Armor 0.8 1.8, Speed " + speed[id] + ", Accelerate 10", mass[id], 1, net);
+		var go = Body(((JNVehicle)id).ToString(), "HP " + hp[id] + ", Armor 0.6 1, Speed " + speed[id] + ", Accelerate 10", mass[id], 1, net);
 		var t = go.transform;
 		var car = go.AddComponent<ZRCar>();
 		car.id = id;
@@ -366,7 +366,7 @@ public static partial class Scenes
 
 	static ZRBot Bot(bool net)
 	{
-		var go = Body("Bot01", "HP 60, Armor 1 1.5, Speed 0.3", 500, 5, net);
+		var go = Body("Bot01", "HP 60, Armor 1 1, Speed 0.3", 500, 5, net);
 		var bot = go.AddComponent<ZRBot>();
 		bot.ai = true;
 		// On the bots' team from the start, so their guns never aim at each other.

@@ -70,7 +70,7 @@ public class ZRBonusSystem : MonoBehaviour
     /// </summary>
     int GetWeightBonus()
     {
-        float value = Random.Range(0f, 1f);
+        float value = Random.Range(0f, summ);
         float sum = summ;
         for (int i = 0; i < bonuses.Count; i++)
         {

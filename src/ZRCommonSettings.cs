@@ -134,7 +134,7 @@ public class ZRCommonSettings : MonoBehaviour
 
     void OnBattleEndedReaction()
     {
-        if (vehicle.sync != null && !vehicle.sync.photonView.isMine)
+        if (vehicle == null || (vehicle.sync != null && !vehicle.sync.photonView.isMine))
         {
             return;
         }
@@ -210,10 +210,10 @@ public class ZRCommonSettings : MonoBehaviour
             }
         }
 
-        // When armour has a max, the change is multiplied by the armour roll truncated to an int.
+        // When armour has a max, the change is multiplied by the armour roll.
         if (currentSettings[ZRSetting.Armor].max > 0)
         {
-            delta = ((int)currentSettings[ZRSetting.Armor].RandomValue()) * delta;
+            delta = currentSettings[ZRSetting.Armor].RandomValue() * delta;
         }
 
         currentSettings[ZRSetting.HP].current += delta;
@@ -272,7 +272,7 @@ public class ZRCommonSettings : MonoBehaviour
         if (performer == ZRGameController.GetController())
         {
             performer.commonSettings.statistic.AdditionParameter(ZRStatisticParam.Frags, 1);
-            if (vehicle.sync != null)
+            if (performer.sync != null)
             {
                 ZRConnector.SetCustomProps("frags", (int)performer.commonSettings.statistic.parameters[ZRStatisticParam.Frags]);
             }

@@ -38,6 +38,7 @@ public class ZRConnector : Photon.MonoBehaviour
 	
 	void Start()
     {
+		instance = this;
 		// Persists across level loads so OnLevelWasLoaded can spawn the vehicle.
 		DontDestroyOnLoad(this);
 		ZRGameController.OnVehicleDestroyedEvent += OnVehicleDestroyedReaction;

@@ -19,6 +19,7 @@ public class ZREffects : MonoBehaviour
 	public static GameObject Play(int id, int variant, Vector3 position, Quaternion rotation, float size)
 	{
 		GameObject g = Play(id, variant, position, rotation);
+		if (g == null) return null;
 		var ps = g.GetComponentsInChildren<ParticleSystem>();
 		for (int i = 0; i < ps.Length; i++)
 		{

@@ -17,10 +17,15 @@ public class ZRExplosionGenerator: ZRModule
 		{
 			yield return new WaitForSeconds(settings[ZRSetting.Duration].current);
 			
-			ZREffects.Play(useEffect, -1, points[pointCurrent].transform.position, points[pointCurrent].transform.rotation, settings[ZRSetting.Scope].current / 3f);
-			ZRSounds.PlayForce(audioSourceUse, useSound);
+			// Together mode (pointCurrent -1) explodes at every point.
+			for(int i = 0; i < points.Length; i++)
+			{
+				if(pointCurrent >= 0 && i != pointCurrent) continue;
+				ZREffects.Play(useEffect, -1, points[i].transform.position, points[i].transform.rotation, settings[ZRSetting.Scope].current / 3f);
+				ZRSounds.PlayForce(audioSourceUse, useSound);
 
-			ZRGameController.Explosion(points[pointCurrent].transform.position, settings, owner, buffId);
+				ZRGameController.Explosion(points[i].transform.position, settings, owner, buffId);
+			}
 			
 			settings[ZRSetting.Count].current--;	
 		}

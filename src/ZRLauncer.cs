@@ -8,10 +8,15 @@ public class ZRLauncer: ZRModule
 
 	public override void Use(ZRCommonSettings target)
 	{
-		GameObject bo = (GameObject)Instantiate(ZRReferenceContainer.GetRef(bullet),
-				points[pointCurrent].transform.position, points[pointCurrent].rotation);
-		
-		ZRShell shell = bo.GetComponent<ZRShell>();			
-		shell.Shoot(settings, owner, target);
+		// Together mode (pointCurrent -1) fires a shell from every point.
+		for(int i = 0; i < points.Length; i++)
+		{
+			if(pointCurrent >= 0 && i != pointCurrent) continue;
+			GameObject bo = (GameObject)Instantiate(ZRReferenceContainer.GetRef(bullet),
+					points[i].transform.position, points[i].rotation);
+			
+			ZRShell shell = bo.GetComponent<ZRShell>();			
+			shell.Shoot(settings, owner, target);
+		}
 	}	
 }

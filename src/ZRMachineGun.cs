@@ -36,7 +36,7 @@ public class ZRMachineGun : ZRModule
 	void Use(Transform point, ZRCommonSettings target)
 	{
 		GameObject muzzle = ZREffects.Play(useEffect, -1, point.position, point.rotation, muzzlesSize);
-		muzzle.transform.parent = point.transform;
+		if(muzzle != null) muzzle.transform.parent = point.transform;
 		
 		Hit(point, target);
 	}

@@ -19,7 +19,7 @@ public class ZRRam : ZRModule
 		if(ram != null)
 		{
 			// +1 on both sides avoids dividing by zero: masses 3 and 1 give 2.
-			float massKoef = (owner.settings[ZRSetting.Mass].current + 1)/(ram.owner.settings[ZRSetting.Mass].current + 1);
+			float massKoef = (ram.owner.settings[ZRSetting.Mass].current + 1)/(owner.settings[ZRSetting.Mass].current + 1);
 			float velKoef = 0;
 			
 			if(owner.sync != null)

@@ -19,8 +19,8 @@ public class ZRShield : ZRModule
 		if(useEffect != -1)
 		{
 			go = ZREffects.Play(useEffect, -1, owner.transform.position, owner.transform.rotation);
-			// pointCurrent must be a valid index here; Together mode sets it to -1.
-			go.transform.parent = points[pointCurrent].transform;
+			// Together mode (pointCurrent -1) puts the effect on the first point.
+			go.transform.parent = points[Mathf.Max(pointCurrent, 0)].transform;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = Vector3.one;
 		}

@@ -150,9 +150,9 @@ public class ZRSpawn : MonoBehaviour
 			tt.deactivateOnComplete = false;
 		}
 		go.transform.SetParent(ZRGameController.instance.transform);
-		// Needs a current ZRStaff task. When followPlayer is set, the prefab needs a ZRAIMover and
-		// a player vehicle must exist.
-		if (ZRStaff.GetTask().GetComplexity().followPlayer)
+		// When the task's followPlayer is set, the prefab needs a ZRAIMover and a player vehicle
+		// must exist.
+		if (ZRStaff.instance != null && ZRStaff.GetTask() != null && ZRStaff.GetTask().GetComplexity().followPlayer)
 		{
 			var ai = go.GetComponent<ZRAIMover>();
 			ai.SetPlace(ZRGameController.GetController().transform);

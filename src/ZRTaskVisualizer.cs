@@ -57,6 +57,7 @@ public class ZRTaskVisualizer : MonoBehaviour
         // Tasks with no action hide the whole tracker.
         if (task != null && task.action != ZRTaskActionType.None)
         {
+            Subscribe();
             // Hooks statistic changes of the player's vehicle before Refresh reads the task's
             // condition lists.
             OnVehicleInstaniatedReaction(ZRGameController.GetController());

@@ -119,7 +119,7 @@ public abstract class ZRVehicle : MonoBehaviour
             }
             else
             {
-                if (ZRStaff.GetTask().complexity != null)
+                if (ZRStaff.GetTask() != null && ZRStaff.GetTask().complexity != null)
                 {
                     commonSettings.settings.Multyply(ZRStaff.GetTask().complexity.settingsBotsKoef);
                     commonSettings.UpdateCurrentSettings(true);
@@ -174,7 +174,7 @@ public abstract class ZRVehicle : MonoBehaviour
 
         if (CheckModule(ZRBattleSlot.Main))
         {
-            slotModules[ZRBattleSlot.Main].UnSubscribe();
+            foreach (var m in SlotCopies(ZRBattleSlot.Main)) m.UnSubscribe();
         }
 
         if (CheckModule(ZRBattleSlot.Additional))
@@ -184,7 +184,7 @@ public abstract class ZRVehicle : MonoBehaviour
 
         if (CheckModule(ZRBattleSlot.Unique))
         {
-            slotModules[ZRBattleSlot.Unique].UnSubscribe();
+            foreach (var m in SlotCopies(ZRBattleSlot.Unique)) m.UnSubscribe();
         }
     }
 
@@ -201,12 +201,12 @@ public abstract class ZRVehicle : MonoBehaviour
 
         if (CheckModule(ZRBattleSlot.Main))
         {
-            slotModules[ZRBattleSlot.Main].Subscribe(this, sync);
+            foreach (var m in SlotCopies(ZRBattleSlot.Main)) m.Subscribe(this, sync);
         }
 
         if (CheckModule(ZRBattleSlot.Unique))
         {
-            slotModules[ZRBattleSlot.Unique].Subscribe(this, sync);
+            foreach (var m in SlotCopies(ZRBattleSlot.Unique)) m.Subscribe(this, sync);
         }
 
         var resp = ZRGameController.GetRespawn(team);
@@ -327,23 +327,23 @@ public abstract class ZRVehicle : MonoBehaviour
     {
         if (CheckModule(ZRBattleSlot.Main))
         {
-            slotModules[ZRBattleSlot.Main].ChangeSettings(setts, mode);
+            foreach (var m in SlotCopies(ZRBattleSlot.Main)) m.ChangeSettings(setts, mode);
         }
 
         if (CheckModule(ZRBattleSlot.Additional))
         {
-            slotModules[ZRBattleSlot.Additional].ChangeSettings(setts, mode);
+            foreach (var m in SlotCopies(ZRBattleSlot.Additional)) m.ChangeSettings(setts, mode);
         }
 
         if (CheckModule(ZRBattleSlot.Unique))
         {
-            slotModules[ZRBattleSlot.Unique].ChangeSettings(setts, mode);
+            foreach (var m in SlotCopies(ZRBattleSlot.Unique)) m.ChangeSettings(setts, mode);
         }
     }
 
     /// <summary>
-    /// Returns early when the slot is empty. Otherwise the module is unsubscribed and hidden but
-    /// not destroyed, and listeners get -1 for the slot.
+    /// Returns early when the slot is empty. Otherwise each copy of the module is unsubscribed and
+    /// hidden but not destroyed, and listeners get -1 for the slot.
     /// </summary>
     void ClearSlot(ZRBattleSlot slot)
     {
@@ -352,10 +352,29 @@ public abstract class ZRVehicle : MonoBehaviour
             return;
         }
 
-        slotModules[slot].UnSubscribe();
-        slotModules[slot].gameObject.SetActive(false);
+        foreach (var m in SlotCopies(slot))
+        {
+            m.UnSubscribe();
+            m.gameObject.SetActive(false);
+        }
         slotModules[slot] = null;
         OnInstalledModuleEvent(slot, -1);
+    }
+
+    /// <summary>
+    /// The active modules of a slot: the copies on its mount points, as slotModules keeps only the
+    /// last one.
+    /// </summary>
+    List<ZRModule> SlotCopies(ZRBattleSlot slot)
+    {
+        var copies = new List<ZRModule>();
+        var all = GetComponentsInChildren<ZRModule>();
+        for (int i = 0; i < all.Length; i++)
+        {
+            if (all[i].slot == slot)
+                copies.Add(all[i]);
+        }
+        return copies;
     }
 
     private void OnDestroy()

@@ -36,6 +36,7 @@ public class ZRWindowNetStatistic : ZRWindow {
         }
         if (d < 0) {
             for (int i = 0; i < -d; i++) {
+                Destroy(players[0].gameObject);
                 players.RemoveAt(0);
             }
         }

@@ -34,6 +34,7 @@ public class BattleTests : GameTest
 	public void TheStageTimerCountsDownTurnsRedBeepsAndEndsInTheHangar()
 	{
 		StartBattle();
+		Build.Box(new GameObject("Crate"), Vector3.one).gameObject.AddComponent<ZRCommonSettings>(); // a prop, no vehicle
 		ZRVehicle player = Player();
 		Assert.Equal(GameObject.Find("Respawn-1").transform.position, player.transform.position);
 		Assert.Same(player.transform, ZRCamera.instance.target);
@@ -130,6 +131,10 @@ public class BattleTests : GameTest
 	[Fact]
 	public void ShootFiresByInputAndScreenButtonAtItsRateFromPointsInTurnOrTogether()
 	{
+		// Vehicle 2 carries its gun on two main mounts.
+		PlayerPrefs.SetInt("Vehicle(2)_State", 2);
+		PlayerPrefs.SetInt("Vehicle", 2);
+		Restart();
 		StartBattle();
 		ZRModule gun = Player().slotModules[ZRBattleSlot.Main];
 		Transform[] turret = GameObject.Find("Turret").GetComponent<ZRModule>().points;
@@ -148,6 +153,13 @@ public class BattleTests : GameTest
 		Assert.Equal(Muzzles(turret[0]), Muzzles(turret[1]));
 		EngineHost.Run(1);
 		Assert.Equal(shots, gun.points.Sum(Muzzles));
+
+		// Both copies fire, and neither once the vehicle is destroyed.
+		var guns = Player().GetComponentsInChildren<ZRMachineGun>().Where(m => m.slot == ZRBattleSlot.Main).ToArray();
+		Assert.Equal(new[] { shots, shots }, guns.Select(g => g.points.Sum(Muzzles)));
+		Player().commonSettings.Death();
+		Do("press Shoot");
+		Assert.Equal(new[] { shots, shots }, guns.Select(g => g.points.Sum(Muzzles)));
 	}
 
 	[Fact]
@@ -162,6 +174,7 @@ public class BattleTests : GameTest
 		Do("click TglAbility");
 		StartBattle();
 		ZRVehicle player = Player();
+		player.slotModules[ZRBattleSlot.Unique].pointsMode = PointsMode.Together;
 		ZRValue armor = player.slotModules[ZRBattleSlot.Unique].settings[ZRSetting.Armor];
 		Do("press Ability");
 		Assert.NotEqual(armor.max, player.settings[ZRSetting.Armor].max);
@@ -177,8 +190,8 @@ public class BattleTests : GameTest
 		EngineHost.Frame();
 		float hp = HP(player), botHp = HP(bot);
 		player.commonSettings.Change(ZRSetting.HP, -20, ZRDamageType.None, bot);
-		Assert.Equal(20, hp - HP(player));
-		Assert.Equal(10, botHp - HP(bot));
+		Assert.Equal(10, hp - HP(player));
+		Assert.Equal(5, botHp - HP(bot));
 		EngineHost.Run(4);
 		Assert.NotEqual(armor.max, player.settings[ZRSetting.Armor].max);
 
@@ -196,6 +209,7 @@ public class BattleTests : GameTest
 	public void TheMachineGunRayHitsTheBotAheadSometimesWithACriticalStrike()
 	{
 		StartBattle();
+		Player().slotModules[ZRBattleSlot.Main].useEffect = -1; // a gun with no muzzle effect
 		ZRVehicle bot = Bot(3, 6);
 		bot.settings[ZRSetting.HP] = new ZRValue(1000);
 		var hits = new List<float>();
@@ -219,6 +233,8 @@ public class BattleTests : GameTest
 		EngineHost.Run(0.6f);
 		Do("press Shoot");
 		Assert.True(Active("Rocket(Clone)"));
+		var rocket = Object.FindObjectOfType<ZRRocket>();
+		Assert.True(Vector3.Dot(rocket.rigidbody.velocity.normalized, rocket.transform.forward) > 0.999f);
 		EngineHost.Run(1);
 		Assert.False(Active("Rocket(Clone)"));
 		Assert.True(HP(target) < 60 && HP(near) < 60);
@@ -235,6 +251,7 @@ public class BattleTests : GameTest
 		Do("axes 0 0");
 		EngineHost.Run(2.5f);
 		Assert.True(Active("BtnAlt"));
+		Player().slotModules[ZRBattleSlot.Additional].pointsMode = PointsMode.Together;
 		Do("press Alternative");
 		Assert.Equal("2", Text("AmmoAlt"));
 		ZRBomb bomb = Object.FindObjectOfType<ZRBomb>();
@@ -337,11 +354,15 @@ public class BattleTests : GameTest
 		StartBattle();
 		ZRVehicle player = Player(), bot = Bot(0, 16);
 		player.settings[ZRSetting.HP].current = 5;
+		var hits = new List<float>();
+		player.commonSettings.OnSettingChangeEvent += (s, delta, by) => hits.Add(-delta);
 		Do("axes 0 1");
 		for (int i = 0; i < 200 && !player.destroyed; i++) EngineHost.Frame();
 		Do("axes 0 0");
 		var stats = player.commonSettings.statistic.parameters;
 		Assert.True(HP(bot) < 60);
+		// The light bot's ram takes little from the heavier player.
+		Assert.InRange(hits[0], 1, 4);
 		Assert.True(stats[ZRStatisticParam.Damage] >= 60 - HP(bot));
 		Assert.Equal("4", Text("RespawnTimer"));
 		Assert.Equal(1, stats[ZRStatisticParam.Deaths]);

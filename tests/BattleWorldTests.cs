@@ -44,6 +44,18 @@ public class BattleWorldTests : GameTest
 
 		EngineHost.Run(8);
 		Assert.Equal(speed, p.settings[ZRSetting.Speed].current, 3);
+
+		// Weighted drops, three bonuses weighted 1 each: not only the last one drops.
+		for (int i = 0; i < 3; i++)
+		{
+			var drops = Bot(-60 + 20 * i, -40).GetComponent<ZRBonusSystem>();
+			drops.randomType = ZRRandomType.Weight;
+			drops.bonuses.RemoveAt(3);
+			drops.bonuses.ForEach(b => b.probability = 1);
+			EngineHost.Frame();
+			drops.GetComponent<ZRCommonSettings>().Change(ZRSetting.HP, -100, ZRDamageType.None, p);
+		}
+		Assert.NotEqual(3, Object.FindObjectsOfType<ZRBonus>().Count(b => b.name == "BonusSpeed(Clone)"));
 	}
 
 	[Fact]
@@ -120,6 +132,7 @@ public class BattleWorldTests : GameTest
 		OpenMap();
 		Do("click PointTournament");
 		Do("click BtnGo");
+		Do("click BtnGo");
 		Assert.Equal(3, PlayerPrefs.GetInt("Mode"));
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal("Tournament", Text("StoryTitle"));
@@ -135,6 +148,7 @@ public class BattleWorldTests : GameTest
 		Assert.Equal(0, Player().team);
 		Assert.Equal(GameObject.Find("Respawn0").transform.position, Player().transform.position);
 		Assert.NotNull(ZRStageController.instance);
+		Assert.Single(Object.FindObjectsOfType<ZRCar>());
 
 		Do("press Shoot");
 		Assert.Equal("98", Text("AmmoShoot"));
@@ -150,6 +164,11 @@ public class BattleWorldTests : GameTest
 		EngineHost.Frame();
 		Assert.Equal(1, PhotonNetwork.player.customProperties["deaths"]);
 		Assert.Equal("1", Text("NetDeaths"));
+		// The connection drops, so the player leaves the room: the reopened list has no row.
+		Do("click BtnCloseStats");
+		PhotonNetwork.Disconnect();
+		Do("key Escape");
+		Assert.False(Active("NetLogin"));
 
 		Do("click BtnToHangar");
 		EngineHost.Frame();

@@ -12,6 +12,13 @@ public class DamageTests : GameTest
 		EngineHost.Frame();
 		float hp = player.currentSettings[ZRSetting.HP].current;
 
+		// A destructible prop: these settings and no vehicle.
+		var prop = Build.Box(new GameObject("Crate"), Vector3.one).gameObject.AddComponent<ZRCommonSettings>();
+		prop.currentSettings[ZRSetting.HP] = new ZRValue(10);
+		prop.Change(ZRSetting.HP, -10, ZRDamageType.None, Player());
+		Assert.True(prop.destroyed);
+		Assert.True(Active("Effect3(Clone)"));
+
 		Player().SetTeam(1);
 		enemy.SetTeam(1);
 		player.Change(ZRSetting.HP, -10, ZRDamageType.None, enemy);
