@@ -115,7 +115,7 @@ public class ZRCar : ZRVehicle
             // throttle sign so reversing turns the other way.
             rb.AddTorque(0f, steerAngle * Mathf.Sign(accelC) * bodyAngularForce, 0f);
         }
-        float brp = 0f;
+        float brp = brakeC;
         if (Mathf.Abs(accelC) > 0f)
         {
             if (g)
@@ -136,7 +136,7 @@ public class ZRCar : ZRVehicle
         }
         else
         {
-            // Wheel brakes act only without throttle; while accelerating they are released.
+            // Without throttle the wheels take the full brake.
             brp = brakeC;
         }
         for (int i = 0; i < drivingWheels.Count; i++)

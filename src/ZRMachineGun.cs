@@ -38,7 +38,7 @@ public class ZRMachineGun : ZRModule
 		GameObject muzzle = ZREffects.Play(useEffect, -1, point.position, point.rotation, muzzlesSize);
 		if(muzzle != null) muzzle.transform.parent = point.transform;
 		
-		Hit(point, target);
+		if(hitsCount > 1) Hits(point, target); else Hit(point, target);
 	}
 	
 	void Hits(Transform point, ZRCommonSettings target)
@@ -113,7 +113,7 @@ public class ZRMachineGun : ZRModule
 	
 	void OnDrawGizmosSelected()
 	{
-		if(points.Length > 0)
+		if(points.Length > 0 && pointCurrent >= 0)
 		{
 			Gizmos.DrawSphere(points[pointCurrent].transform.position, 0.25f);
 			Debug.DrawRay(points[pointCurrent].transform.position, points[pointCurrent].transform.forward, Color.yellow);

@@ -51,6 +51,9 @@ public class ZRShell: MonoBehaviour
 	
 	public void Death()
 	{
+		// A shell touching two colliders in one step explodes once.
+		if(!enabled) return;
+		enabled = false;
 		ZRGameController.Explosion(transform.position, settings, owner, buffId);
 
 		ZREffects.Play(effect, 0, transform.position, transform.rotation);

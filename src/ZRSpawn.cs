@@ -109,9 +109,9 @@ public class ZRSpawn : MonoBehaviour
 			veh = Spawn(currentWave);
 			// Every spawned bot is put on team 999.
 			veh.SetTeam(999);
-			// The wave advances only once its count drops below zero.
+			// The wave advances once its count is used up.
 			currentWave.count.current--;
-			if (currentWave.count < 0f)
+			if (currentWave.count <= 0f)
 			{
 				wave++;
 			}
@@ -164,8 +164,8 @@ public class ZRSpawn : MonoBehaviour
 	{
 		Gizmos.color = Color.cyan;
 		Gizmos.DrawSphere(transform.position, 0.5f);
-		// Red marks a spawner whose first wave is tied to a task. At least one wave is required.
-		if (waves[0].taskId != -1)
+		// Red marks a spawner whose first wave is tied to a task.
+		if (waves.Count > 0 && waves[0].taskId != -1)
 		{
 			Gizmos.color = Color.red;
 		}

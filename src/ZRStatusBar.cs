@@ -46,6 +46,7 @@ public class ZRStatusBar : MonoBehaviour
 			return;
 		}
 		
+		if(this.vehicle != null) this.vehicle.OnInstalledModuleEvent -= OnInstalledModuleReaction;
 		this.vehicle = vehicle;
 		if(vehicle.slotModules.ContainsKey(slot))
 		{
