@@ -134,11 +134,6 @@ public class ZRCar : ZRVehicle
                 }
             }
         }
-        else
-        {
-            // Without throttle the wheels take the full brake.
-            brp = brakeC;
-        }
         for (int i = 0; i < drivingWheels.Count; i++)
         {
             WheelCollider wc = drivingWheels[i];
