@@ -88,14 +88,14 @@ public class ZRBonusSystem : MonoBehaviour
     {
         if (index == -1) return;
 
-        var item = points.RandomIndex();
+        var point = points.RandomIndex();
         if (ZRGameController.instance.playerMode == ZRPlayerMode.Single)
         {
-            Instantiate(Resources.Load("BonusesSingle/" + bonuses[index].name), item.position, item.rotation);
+            Instantiate(Resources.Load("BonusesSingle/" + bonuses[index].name), point.position, point.rotation);
         }
         else
         {
-            Instantiate(Resources.Load("BonusesSingle/" + bonuses[index].name), item.position, item.rotation);
+            Instantiate(Resources.Load("BonusesSingle/" + bonuses[index].name), point.position, point.rotation);
         }
     }
 }

@@ -20,14 +20,14 @@ public class ZRBot : ZRVehicle
             return;
         if(axis == Vector2.zero)
             return;
-        Vector3 vis = new Vector3(axis.x, 0f, axis.y);
-        Vector3 fr = transform.forward;
+        Vector3 direction = new Vector3(axis.x, 0f, axis.y);
+        Vector3 forward = transform.forward;
         // The signed angle to the input direction is applied directly as angular velocity change
         // around the vertical axis.
-        rigidbody.AddTorque(0f, ZRMath.AngleSigned(fr, vis, Vector3.up), 0f, ForceMode.VelocityChange);
+        rigidbody.AddTorque(0f, ZRMath.AngleSigned(forward, direction, Vector3.up), 0f, ForceMode.VelocityChange);
         // Extra downward velocity is added every step together with forward push, but only while
         // there is input.
-        rigidbody.AddForce(fr * settings[ZRSetting.Speed].current + g, ForceMode.VelocityChange);
+        rigidbody.AddForce(forward * settings[ZRSetting.Speed].current + g, ForceMode.VelocityChange);
     }
 
     public override void Death()

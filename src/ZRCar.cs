@@ -51,7 +51,7 @@ public class ZRCar : ZRVehicle
     {
         accel = 0f;
         steer = 0f;
-        Vector3 vis = new Vector3(axis.x, 0f, axis.y);
+        Vector3 direction = new Vector3(axis.x, 0f, axis.y);
         if (controlMode == ZRControlMode.Rough)
         {
             accel = Mathf.Clamp(axis.y, -1f, 1f);
@@ -59,8 +59,8 @@ public class ZRCar : ZRVehicle
         }
         else
         {
-            accel = vis.magnitude;
-            angle = ZRMath.AngleSigned(transform.forward, vis, Vector3.up);
+            accel = direction.magnitude;
+            angle = ZRMath.AngleSigned(transform.forward, direction, Vector3.up);
             // Steering is the angle to the input direction as a fraction of the current steer
             // limit, clamped to -1..1.
             steer = Mathf.Clamp(angle / steerAngle, -1f, 1f);
@@ -99,17 +99,17 @@ public class ZRCar : ZRVehicle
     void BodyMove(float brakeC, float accelC, float steerAngle)
     {
         Rigidbody rb = GetComponent<Rigidbody>();
-        bool g = false;
+        bool grounded = false;
         for (int i = 0; i < drivingWheels.Count; i++)
         {
-            if (AddG(drivingWheels[i]))
-                g = true;
+            if (IsGrounded(drivingWheels[i]))
+                grounded = true;
         }
         for (int i = 0; i < castorWheels.Count; i++)
         {
             castorWheels[i].steerAngle = sign * steerAngle;
         }
-        if (g)
+        if (grounded)
         {
             // Turning torque is applied only while a driving wheel touches ground, and flips with
             // throttle sign so reversing turns the other way.
@@ -118,7 +118,7 @@ public class ZRCar : ZRVehicle
         float brp = brakeC;
         if (Mathf.Abs(accelC) > 0f)
         {
-            if (g)
+            if (grounded)
             {
                 if (rb.velocity.magnitude < settings[ZRSetting.Speed].current)
                 {
@@ -162,7 +162,7 @@ public class ZRCar : ZRVehicle
             rb.AddRelativeTorque(zAxis * zAlignForce * z * rb.mass, ForceMode.Impulse);
     }
 
-    bool AddG(WheelCollider coll)
+    bool IsGrounded(WheelCollider coll)
     {
         // Only whether the wheel is grounded matters; the hit data is discarded.
         return coll.GetGroundHit(out hit);

@@ -40,21 +40,21 @@ public class ZRExploder : MonoBehaviour
         {
             if (!explodablePlaces.ContainsKey(explodableObjects[i]))
             {
-                GameObject n = new GameObject();
+                GameObject place = new GameObject();
                 GameObject key = explodableObjects[i];
-                n.name = key.name + "_Place";
-                SetPosition(n.transform, key.transform);
-                explodablePlaces.Add(key, n.transform);
+                place.name = key.name + "_Place";
+                SetPosition(place.transform, key.transform);
+                explodablePlaces.Add(key, place.transform);
             }
         }
     }
 
-    void SetPosition(Transform target, Transform parent)
+    void SetPosition(Transform target, Transform source)
     {
-        target.parent = parent.parent;
-        target.localPosition = parent.localPosition;
-        target.localEulerAngles = parent.localEulerAngles;
-        target.localScale = parent.localScale;
+        target.parent = source.parent;
+        target.localPosition = source.localPosition;
+        target.localEulerAngles = source.localEulerAngles;
+        target.localScale = source.localScale;
         if(target.GetComponent<ZRWheel>() != null)
             target.GetComponent<ZRWheel>().enabled = true;
     }

@@ -13,7 +13,7 @@ public static class ZRExtensions
 		for (int i = 0; i < buffs.Count; i++)
 		{
 			if (buffs[i] == null || buffs[i].type != ZRBuffType.Constant) continue;
-			res.Contact(buffs[i].settings);
+			res.Concat(buffs[i].settings);
 		}
 		return res;
 	}

@@ -9,7 +9,7 @@ public class ZRGameController : MonoBehaviour
 	/// The events with an empty default delegate can be raised without a null check; the other two
 	/// are checked before raising.
 	/// </summary>
-	public static event OnVehicleStatusHandler OnVehicleInstaniatedEvent = delegate{};
+	public static event OnVehicleStatusHandler OnVehicleInstantiatedEvent = delegate{};
 	public static event OnVehicleStatusHandler OnVehicleChooseEvent = delegate{};
 	public static event OnLoadHandler OnLoadEvent = delegate{};
 	public static event OnBattleEndedHandler OnBattleEndedEvent;
@@ -157,7 +157,7 @@ public class ZRGameController : MonoBehaviour
 	/// A target is registered and its arrow coloured only once, but the event is raised on every
 	/// call, duplicates included.
 	/// </summary>
-	public static void VehicleInstaniated(ZRVehicle vehicle)
+	public static void VehicleInstantiated(ZRVehicle vehicle)
 	{
 		if (!instance.allTargets.Contains(vehicle.commonSettings))
 		{
@@ -167,7 +167,7 @@ public class ZRGameController : MonoBehaviour
 				vehicle.arrow.renderer.material.color = vehicle.ai ? instance.hpBarBot : instance.hpBarEnemy;
 			}
 		}
-		OnVehicleInstaniatedEvent(vehicle);
+		OnVehicleInstantiatedEvent(vehicle);
 	}
 
 	public static void VehicleDestroyed(ZRVehicle vehicle, ZRVehicle performer)

@@ -22,11 +22,11 @@ public class ZRLaser : ZRModule
 			
 		if(laserEffect.target != null)
 		{
-			ZRCommonSettings ct = laserEffect.target.GetComponent<ZRCommonSettings>();
+			ZRCommonSettings common = laserEffect.target.GetComponent<ZRCommonSettings>();
 			
-			if(ct != null)
+			if(common != null)
 			{				
-				ct.Change(ZRSetting.HP, -settings[ZRSetting.Damage].RandomValue() * koefs[ZRSetting.Damage].current,
+				common.Change(ZRSetting.HP, -settings[ZRSetting.Damage].RandomValue() * koefs[ZRSetting.Damage].current,
 							ZRDamageType.Fire, owner, -1);
 			}
 		}

@@ -46,7 +46,7 @@ public class ZRMachineGun : ZRModule
 		RaycastHit[] hits = Physics.RaycastAll(point.position, point.forward, 100f);
 		
 		RaycastHit hit;
-		int hn = 0;
+		int hitsNumber = 0;
 		
 		for(int i = 0; i < hits.Length; i++)
 		{
@@ -54,13 +54,13 @@ public class ZRMachineGun : ZRModule
 			
 			if(CheckHit(hit))
 			{				
-				hn++;				
+				hitsNumber++;				
 			}
 			
 			ZREffects.Play(hitEffect, -1, hit.point - point.forward * 1, point.rotation, hitsSize);
 			ZRSounds.Play(hitSound, hit.point);
 			
-			if(hn >= hitsCount)
+			if(hitsNumber >= hitsCount)
 			{
 				break;
 			}
@@ -81,32 +81,32 @@ public class ZRMachineGun : ZRModule
 	
 	private bool CheckHit(RaycastHit hit)
 	{
-		ZRCommonSettings ct = hit.collider.GetComponent<ZRCommonSettings>();
+		ZRCommonSettings common = hit.collider.GetComponent<ZRCommonSettings>();
 		
-		if(ct == null) return false;
+		if(common == null) return false;
 		
-		if(ct.team != -1)
+		if(common.team != -1)
 		{
-			if(ct.team == owner.team)
+			if(common.team == owner.team)
 			{
 				return false;
 			}			
 		}
-		else if(ct == owner.commonSettings)
+		else if(common == owner.commonSettings)
 		{
 			return false;
 		}		
-		float kritK = 1.0f;
+		float criticalKoef = 1.0f;
 		if(settings.Contains(ZRSetting.CriticalStrike))
 		{
 			if(UnityEngine.Random.Range(0.0f, 1.0f) < (float)settings[ZRSetting.CriticalStrike])
 			{
-				kritK = UnityEngine.Random.Range(2, 3);
+				criticalKoef = UnityEngine.Random.Range(2, 3);
 			}
 		}
 			
-		int val = -(int)(settings[ZRSetting.Damage].RandomValue() * koefs[ZRSetting.Damage].current * kritK);
-		ct.Change(ZRSetting.HP, val, damageType, owner, buffId);
+		int val = -(int)(settings[ZRSetting.Damage].RandomValue() * koefs[ZRSetting.Damage].current * criticalKoef);
+		common.Change(ZRSetting.HP, val, damageType, owner, buffId);
 		
 		return true;
 	}

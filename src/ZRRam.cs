@@ -35,9 +35,9 @@ public class ZRRam : ZRModule
 			
 			float velocityKoef = massKoef + velKoef;
 			
-			float atack = ((velocityKoef > 1 ? ram.settings[ZRSetting.Damage].RandomValue() : ram.settings[ZRSetting.Damage].RandomValue())*velocityKoef);
+			float attack = ((velocityKoef > 1 ? ram.settings[ZRSetting.Damage].RandomValue() : ram.settings[ZRSetting.Damage].RandomValue())*velocityKoef);
 			
-			owner.commonSettings.Change(ZRSetting.HP, (int)-atack, damageType, ram.owner);
+			owner.commonSettings.Change(ZRSetting.HP, (int)-attack, damageType, ram.owner);
 		}
 	}
 }

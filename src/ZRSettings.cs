@@ -183,7 +183,7 @@ public class ZRSettings
 	/// <summary>
 	/// o merged in: settings this lacks are added as copies, present ones are multiplied.
 	/// </summary>
-	public void Contact(ZRSettings o)
+	public void Concat(ZRSettings o)
 	{
 		if (o == null) return;
 		for (int i = 0; i < o.names.Count && i < o.values.Count; i++)

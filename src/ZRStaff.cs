@@ -444,7 +444,7 @@ public class ZRStaff : MonoBehaviour
     {
         ZRModelType type = ZRModelType.Weapon;
 
-        int weaponId_ = weaponId;
+        int modelId = weaponId;
 
         if (slot == ZRBattleSlot.Main)
         {
@@ -453,11 +453,11 @@ public class ZRStaff : MonoBehaviour
         else
         {
             instance.current.abilityInstalled = weaponId;
-            weaponId_ = weaponId > 0 ? 1 : 0;
+            modelId = weaponId > 0 ? 1 : 0;
             type = ZRModelType.Ability;
         }
 
-        ZRModelDispatcher.SetModel(weaponId_.ToString(), type);
+        ZRModelDispatcher.SetModel(modelId.ToString(), type);
 
         string tag = "Vehicle(" + vehicleId + ")_Module(" + slot.ToString() + ")";
         PlayerPrefs.SetInt(tag, weaponId);

@@ -17,11 +17,11 @@ public class ZRStoreItem : MonoBehaviour
         price.text = item.localizedPriceString;
         currency.text = item.isoCurrencySymbol;       
 
-        ZRPurchasableItem _item = ZRStaff.GetPurchasableItem(item.Id);
-        if (_item != null)
+        ZRPurchasableItem purchasable = ZRStaff.GetPurchasableItem(item.Id);
+        if (purchasable != null)
         {
-            icon.sprite = _item.icon;
-            money.text = _item.value.ToString();
+            icon.sprite = purchasable.icon;
+            money.text = purchasable.value.ToString();
         }
 
         RectTransform rect = transform as RectTransform;

@@ -60,7 +60,7 @@ public class ZRTaskVisualizer : MonoBehaviour
             Subscribe();
             // Hooks statistic changes of the player's vehicle before Refresh reads the task's
             // condition lists.
-            OnVehicleInstaniatedReaction(ZRGameController.GetController());
+            OnVehicleChooseReaction(ZRGameController.GetController());
             task.Init();
             icon.sprite = task.icon;
             description.text = task.description.Translate();
@@ -76,12 +76,12 @@ public class ZRTaskVisualizer : MonoBehaviour
 
     void Subscribe()
     {
-        ZRGameController.OnVehicleChooseEvent += OnVehicleInstaniatedReaction;
+        ZRGameController.OnVehicleChooseEvent += OnVehicleChooseReaction;
     }
 
     void UnSubscribe()
     {
-        ZRGameController.OnVehicleChooseEvent -= OnVehicleInstaniatedReaction;
+        ZRGameController.OnVehicleChooseEvent -= OnVehicleChooseReaction;
     }
 
     /// <summary>
@@ -94,7 +94,7 @@ public class ZRTaskVisualizer : MonoBehaviour
         {
             yield return new WaitForSeconds(t);
             if (vehicle == null)
-                OnVehicleInstaniatedReaction(ZRGameController.GetController());
+                OnVehicleChooseReaction(ZRGameController.GetController());
             else
             {
                 distanceToPoint.gameObject.SetActive(task.targets.Count > 0);
@@ -135,7 +135,7 @@ public class ZRTaskVisualizer : MonoBehaviour
         }
     }
 
-    public void OnVehicleInstaniatedReaction(ZRVehicle vehicle)
+    public void OnVehicleChooseReaction(ZRVehicle vehicle)
     {
         if (vehicle == null)
             return;
@@ -146,7 +146,7 @@ public class ZRTaskVisualizer : MonoBehaviour
         if(vehicle.ai)
           return;
         this.vehicle = vehicle;
-        Debug.Log("OnVehicleInstaniatedReaction: " + vehicle.name.SetFormating("color:orange;style:b;"));
+        Debug.Log("OnVehicleChooseReaction: " + vehicle.name.SetFormating("color:orange;style:b;"));
         vehicle.commonSettings.statistic.OnStatisticParamChangedEvent += CheckTask;
         return;
     }

@@ -61,23 +61,23 @@ public class ZRUIDispatcher : MonoBehaviour
 
     void Subscribe()
     {
-        ZRGameController.OnVehicleInstaniatedEvent += OnVehicleInstaniatedReaction;
+        ZRGameController.OnVehicleInstantiatedEvent += OnVehicleInstantiatedReaction;
     }
 
     void UnSubscribe()
     {
-        ZRGameController.OnVehicleInstaniatedEvent -= OnVehicleInstaniatedReaction;
+        ZRGameController.OnVehicleInstantiatedEvent -= OnVehicleInstantiatedReaction;
     }
 
-    void OnVehicleInstaniatedReaction(ZRVehicle vehicle)
+    void OnVehicleInstantiatedReaction(ZRVehicle vehicle)
     {
         if (already.Contains(vehicle))
             return;
 
         already.Add(vehicle);
 
-        GameObject prefab = (GameObject)Instantiate(ZRReferenceContainer.GetRef("hpBar"));
-        ZRHPBar current = prefab.GetComponent<ZRHPBar>();
+        GameObject go = (GameObject)Instantiate(ZRReferenceContainer.GetRef("hpBar"));
+        ZRHPBar current = go.GetComponent<ZRHPBar>();
         current.transform.SetParent(hpBars);
         current.transform.localPosition = Vector3.zero;
         current.transform.localScale = Vector3.one;

@@ -106,7 +106,7 @@ public abstract class ZRVehicle : MonoBehaviour
         }
         Init();
 
-        ZRGameController.VehicleInstaniated(this);
+        ZRGameController.VehicleInstantiated(this);
 
         if (ZRStaff.instance != null)
         {
@@ -197,7 +197,7 @@ public abstract class ZRVehicle : MonoBehaviour
         destroyed = false;
         gameObject.layer = LayerMask.NameToLayer("Vehicle");
 
-        ZRGameController.VehicleInstaniated(this);
+        ZRGameController.VehicleInstantiated(this);
 
         if (CheckModule(ZRBattleSlot.Main))
         {
@@ -286,37 +286,37 @@ public abstract class ZRVehicle : MonoBehaviour
 
         for (int i = 0; i < slots[module.slot].Count; i++)
         {
-            ZRModule obj = (ZRModule)Instantiate(module);
-            obj.gotten = true;
-            obj.name = module.name;
-            obj.transform.parent = slots[module.slot][i];
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localRotation = Quaternion.identity;
-            obj.transform.localScale = Vector3.one;
+            ZRModule copy = (ZRModule)Instantiate(module);
+            copy.gotten = true;
+            copy.name = module.name;
+            copy.transform.parent = slots[module.slot][i];
+            copy.transform.localPosition = Vector3.zero;
+            copy.transform.localRotation = Quaternion.identity;
+            copy.transform.localScale = Vector3.one;
             // Turns off the pickup collider on the mounted copy so its trigger does not fire
             // again.
-            if (obj.collider != null)
+            if (copy.collider != null)
             {
-                obj.collider.enabled = false;
+                copy.collider.enabled = false;
             }
 
-            obj.Subscribe(this, sync);
+            copy.Subscribe(this, sync);
 
             if (ZRStaff.instance != null && ai == false)
             {
                 // Player vehicles add their stored vehicle settings on top of the weapon settings;
                 // bots keep the weapon's base values.
                 var sett = ZRStaff.instance.vehs[id].GetSettings();
-                obj.settings.Addition(sett);
+                copy.settings.Addition(sett);
             }
 
             if (slotModules.ContainsKey(module.slot))
             {
-                slotModules[module.slot] = obj;
+                slotModules[module.slot] = copy;
             }
             else
             {
-                slotModules.Add(module.slot, obj);
+                slotModules.Add(module.slot, copy);
             }
             OnInstalledModuleEvent(module.slot, module.id);
         }

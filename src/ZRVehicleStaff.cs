@@ -65,14 +65,14 @@ public class ZRVehicleStaff : ZRItemStaff
 	
 	public override ZRSettings GetSettings()
 	{
-		ZRSettings q = base.GetSettings();
+		ZRSettings settings = base.GetSettings();
 		for(int i = 0; i < slots.Count; i++)
 		{
 			if(slots[i].upgId == -1) continue;
 			ZRUpgradeStaff upg = ZRStaff.GetUpgradeById(slots[i].upgId);
-			if(upg != null) q.Contact(upg.GetSettings());
+			if(upg != null) settings.Concat(upg.GetSettings());
 		}
-		return q.Clone();
+		return settings.Clone();
 	}
 		
 	public override void Unlock() 

@@ -75,34 +75,34 @@ public class ZRWindowMap : ZRWindow {
         if (lastTimeKeys > time) lastTimeKeys -= month;
         if (lastTime > time) lastTime -= month;
         var curTimeKeys = time - lastTimeKeys;
-        var z = (int)curTimeKeys / keysTimer;
-        if (z > 0) {
+        var newKeys = curTimeKeys / keysTimer;
+        if (newKeys > 0) {
             lastTimeKeys = time;
-            ZRPlayer.ChangeValue(ZRUserParam.Keys, z);
+            ZRPlayer.ChangeValue(ZRUserParam.Keys, newKeys);
             PlayerPrefs.SetInt("DateKeys", lastTimeKeys);
         }
-        var i = eventsTimer - (time - lastTime);
-        var hours = i / 60 % 60;
-        var seconds = i % 60;
-        int hour = i / 3600;
-        if (i > 2419200) {
+        var left = eventsTimer - (time - lastTime);
+        var minutes = left / 60 % 60;
+        var seconds = left % 60;
+        int hour = left / 3600;
+        if (left > 2419200) {
             timer.text = ("lblComingSoon".Translate());
         }
         else {
-            timer.text = (hour > 9 ? "" : "0") + hour.ToString() + ":" + (hours > 9 ? "" : "0") + hours.ToString() + ":" + (seconds > 9 ? "" : "0") + seconds.ToString();
+            timer.text = (hour > 9 ? "" : "0") + hour.ToString() + ":" + (minutes > 9 ? "" : "0") + minutes.ToString() + ":" + (seconds > 9 ? "" : "0") + seconds.ToString();
         }        
-        if (i <= 0) {
+        if (left <= 0) {
             lastTime = time;
             PlayerPrefs.SetInt("DateEvent", lastTime);
-            var awailableEvents = 0;
+            var availableEvents = 0;
             foreach (var item in events) {
                 item.Free();
             }
-            while (awailableEvents < maxEvents) {               
+            while (availableEvents < maxEvents) {               
                 var r = Random.Range(0, events.Count);
                 if (!events[r].busy) {
                     events[r].QueryTask();
-                    awailableEvents++;
+                    availableEvents++;
                 }                
             }
         }
