@@ -23,7 +23,7 @@ public class ZRAbilityButton : MonoBehaviour
         {
             icon.sprite = ZRStaff.GetModules()[weaponId].icon;
         }
-        gameObject.SetActive(vehicle.abilityInstalled == -1 ? false : true);
+        gameObject.SetActive(vehicle.abilityInstalled != -1);
     }
 
     /// <summary>

@@ -36,8 +36,6 @@ public class ZRAnimation : MonoBehaviour
             return;
         if(vehicle.destroyed)
             return;
-        if(vehicle.destroyed)
-            return;
         Walk(rigidbody.velocity.magnitude);
     }
 

@@ -115,7 +115,6 @@ public class ZRCar : ZRVehicle
             // throttle sign so reversing turns the other way.
             rb.AddTorque(0f, steerAngle * Mathf.Sign(accelC) * bodyAngularForce, 0f);
         }
-        float brp = brakeC;
         if (Mathf.Abs(accelC) > 0f)
         {
             if (grounded)
@@ -137,7 +136,7 @@ public class ZRCar : ZRVehicle
         for (int i = 0; i < drivingWheels.Count; i++)
         {
             WheelCollider wc = drivingWheels[i];
-            wc.brakeTorque = brp;
+            wc.brakeTorque = brakeC;
         }
         AntiRoll();
     }

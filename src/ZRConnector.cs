@@ -223,7 +223,7 @@ public class ZRConnector : Photon.MonoBehaviour
         int team = (int)PhotonNetwork.player.customProperties["team"];
 
         // Throws if the chosen team has no spawn point in respsD.
-        GameObject go = (GameObject)PhotonNetwork.Instantiate("Vehicles/" + vehicle, respsD[team][Random.Range(0, respsD[team].Count)].transform.position, Quaternion.identity, 0);
+        GameObject go = PhotonNetwork.Instantiate("Vehicles/" + vehicle, respsD[team][Random.Range(0, respsD[team].Count)].transform.position, Quaternion.identity, 0);
 		ZRVehicle zvehicle = go.GetComponent<ZRVehicle>();
 		zvehicle.team = team;
 		zvehicle.commonSettings.team = team;
@@ -240,7 +240,7 @@ public class ZRConnector : Photon.MonoBehaviour
         // Only the master creates the shared stage controller; other clients find it in
         // StageControllerWaiter.
         if (PhotonNetwork.isMasterClient) 
-			stageController = (ZRStageController)((GameObject)PhotonNetwork.InstantiateSceneObject("System/StageController", Vector3.zero, Quaternion.identity, 0, null)).GetComponent<ZRStageController>();
+			stageController = PhotonNetwork.InstantiateSceneObject("System/StageController", Vector3.zero, Quaternion.identity, 0, null).GetComponent<ZRStageController>();
 			
 		StartCoroutine(StageControllerWaiter());
     }

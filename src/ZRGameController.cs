@@ -126,7 +126,7 @@ public class ZRGameController : MonoBehaviour
 	{
 		// In single mode the team argument is ignored and the team -1 list is always used.
 		List<ZRNetRespawn> resps = instance.playerMode == ZRPlayerMode.Multiplayer ? ZRConnector.instance.respsD[team] : ZRSingle.instance.respsD[-1];
-		return resps.RandomIndex<ZRNetRespawn>();
+		return resps.RandomIndex();
 	}
 
 	public static void SetController(ZRVehicle controller)

@@ -111,7 +111,7 @@ public class ZRHPBar : MonoBehaviour
 
     void MoveBar()
     {
-        Vector2 v = (Vector2)camera.WorldToScreenPoint(vehicle.transform.position + Vector3.up * 10f);
+        Vector2 v = camera.WorldToScreenPoint(vehicle.transform.position + Vector3.up * 10f);
 
         v.x -= Screen.width / 2;
         v.y -= Screen.height / 2;

@@ -89,7 +89,7 @@ public class ZRInput : MonoBehaviour
 			{
 				Action(actions[i], ZRActionMode.Down);
 			}
-			if (Input.GetButtonUp((actionsNames[i])))
+			if (Input.GetButtonUp(actionsNames[i]))
 			{
 				Action(actions[i], ZRActionMode.Up);
 			}

@@ -98,8 +98,8 @@ public class ZRLaserEffect: MonoBehaviour
 			
 			
 
-			InnerLaserLineRender.SetWidth((float)innerLaserStartWidth, (float)innerLaserEndWidth);
-			OuterLaserLineRender.SetWidth((float)outerLaserStartWidth, (float)outerLaserEndWidth);
+			InnerLaserLineRender.SetWidth(innerLaserStartWidth, innerLaserEndWidth);
+			OuterLaserLineRender.SetWidth(outerLaserStartWidth, outerLaserEndWidth);
 			
 			if(!InnerLaserLineRender.enabled)
 			{

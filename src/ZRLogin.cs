@@ -17,7 +17,7 @@ public class ZRLogin : MonoBehaviour
 	{
 		login = PlayerPrefs.GetString("login", string.Empty);
 		password = PlayerPrefs.GetString("password", string.Empty);
-		save = PlayerPrefs.GetInt("save", 0) == 1 ? true : false;
+		save = PlayerPrefs.GetInt("save", 0) == 1;
 		
 		loginField.text = login;
 		passwordField.text = password;

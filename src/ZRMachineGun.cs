@@ -99,7 +99,7 @@ public class ZRMachineGun : ZRModule
 		float criticalKoef = 1.0f;
 		if(settings.Contains(ZRSetting.CriticalStrike))
 		{
-			if(UnityEngine.Random.Range(0.0f, 1.0f) < (float)settings[ZRSetting.CriticalStrike])
+			if(UnityEngine.Random.Range(0.0f, 1.0f) < settings[ZRSetting.CriticalStrike])
 			{
 				criticalKoef = UnityEngine.Random.Range(2, 3);
 			}

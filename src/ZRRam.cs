@@ -35,7 +35,7 @@ public class ZRRam : ZRModule
 			
 			float velocityKoef = massKoef + velKoef;
 			
-			float attack = ((velocityKoef > 1 ? ram.settings[ZRSetting.Damage].RandomValue() : ram.settings[ZRSetting.Damage].RandomValue())*velocityKoef);
+			float attack = ram.settings[ZRSetting.Damage].RandomValue()*velocityKoef;
 			
 			owner.commonSettings.Change(ZRSetting.HP, (int)-attack, damageType, ram.owner);
 		}

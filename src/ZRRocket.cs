@@ -15,7 +15,7 @@ public class ZRRocket: ZRShell
 		
 		Vector3 d = transform.forward;
 		
-		rigidbody.AddForce(d * (float)settings[ZRSetting.Speed]);					
+		rigidbody.AddForce(d * settings[ZRSetting.Speed]);					
 	}
 
 }

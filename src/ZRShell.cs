@@ -15,7 +15,7 @@ public class ZRShell: MonoBehaviour
 	
 	public virtual void Shoot(ZRSettings settings, ZRVehicle owner)
 	{
-		rigidbody.AddForce((float)settings[ZRSetting.Speed] * transform.forward);
+		rigidbody.AddForce(settings[ZRSetting.Speed] * transform.forward);
 
 		this.owner = owner;
 		this.settings = settings.Clone();		
@@ -23,7 +23,7 @@ public class ZRShell: MonoBehaviour
 	
 	public virtual void Shoot(ZRSettings settings, ZRVehicle owner, ZRCommonSettings target)
 	{
-		rigidbody.AddForce((float)settings[ZRSetting.Speed] * transform.forward);
+		rigidbody.AddForce(settings[ZRSetting.Speed] * transform.forward);
 
 		this.owner = owner;
 		this.settings = settings.Clone();		

@@ -124,7 +124,7 @@ public class ZRSingle : MonoBehaviour
 
 	private void CreateVehicle()
 	{
-		ZRNetRespawn resp = respsD[-1].RandomIndex<ZRNetRespawn>();
+		ZRNetRespawn resp = respsD[-1].RandomIndex();
 		var go = (GameObject)Instantiate(Resources.Load("VehiclesSingle/" + vehicle.ToString()),
 			resp.transform.position,
 			resp.transform.rotation);

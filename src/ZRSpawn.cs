@@ -127,7 +127,7 @@ public class ZRSpawn : MonoBehaviour
 		Transform t = transform;
 		if (currentWave.points.Count > 0)
 		{
-			t = currentWave.points.RandomIndex<Transform>();
+			t = currentWave.points.RandomIndex();
 		}
 		switch (playerMode)
 		{

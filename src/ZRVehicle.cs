@@ -100,9 +100,9 @@ public abstract class ZRVehicle : MonoBehaviour
             SetSlot(ZRBattleSlot.Main, modId);
 
             name = "Vehicle(" + id + ")_Module(Unique)";
-            int modId2 = PlayerPrefs.GetInt(name, -1);
-            Debug.Log(name.SetFormating("color:green") + ": " + modId2);
-            SetSlot(ZRBattleSlot.Unique, modId2);
+            modId = PlayerPrefs.GetInt(name, -1);
+            Debug.Log(name.SetFormating("color:green") + ": " + modId);
+            SetSlot(ZRBattleSlot.Unique, modId);
         }
         Init();
 

@@ -86,7 +86,7 @@ public class ZRWindowMap : ZRWindow {
         var seconds = left % 60;
         int hour = left / 3600;
         if (left > 2419200) {
-            timer.text = ("lblComingSoon".Translate());
+            timer.text = "lblComingSoon".Translate();
         }
         else {
             timer.text = (hour > 9 ? "" : "0") + hour.ToString() + ":" + (minutes > 9 ? "" : "0") + minutes.ToString() + ":" + (seconds > 9 ? "" : "0") + seconds.ToString();
