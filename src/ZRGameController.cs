@@ -69,9 +69,9 @@ public class ZRGameController : MonoBehaviour
 		{
 			Instantiate((GameObject)Resources.Load("System/Statistic"));
 		}
-		// Stored mode 2 is cast straight to ZRPlayerMode; single mode always instantiates,
-		// multiplayer only when no connector exists yet.
-		playerMode = (ZRPlayerMode)PlayerPrefs.GetInt("Mode", 2);
+		// The stored mode (Single by default) is cast straight to ZRPlayerMode; single mode always
+		// instantiates, multiplayer only when no connector exists yet.
+		playerMode = (ZRPlayerMode)PlayerPrefs.GetInt("Mode", (int)ZRPlayerMode.Single);
 		switch (playerMode)
 		{
 			case ZRPlayerMode.Multiplayer:

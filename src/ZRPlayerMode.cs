@@ -1,4 +1,4 @@
-// Stored as an int under "Mode" (2 by default; ToBattle stores 3 for a Tournament).
+// Stored as an int under "Mode" (Single by default; ToBattle stores Multiplayer for a Tournament).
 public enum ZRPlayerMode
 {
 	Single = 2,

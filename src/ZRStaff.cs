@@ -407,9 +407,9 @@ public class ZRStaff : MonoBehaviour
                     if (task == null) break;
                     if (task.type == ZRTaskType.Tournament)
                     {
-                        // Tournament mode is saved as 3, and that mode skips the level load
-                        // because the connector handles it.
-                        mode = 3;
+                        // A Tournament is saved as Multiplayer, and that mode skips the level
+                        // load because the connector handles it.
+                        mode = (int)ZRPlayerMode.Multiplayer;
                         if (ZRConnector.instance == null)
                         {
                             Instantiate(Resources.Load("System/Connector"));
